@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class Bleed : power
+{
+    void Awake()
+    {
+        id = "Bleed";
+        base.Awake();
+        isDebuff = true;
+    }
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public override void triggerEndOfSecond() {
+        if(owner != null) {
+            owner.delayLoseHealth(stacks,0.1f, source, true);
+        }
+        if(stacks <= 0){removePower();};
+    }
+
+    public override power mirror() {
+        regen copy =  ScriptableObject.CreateInstance<regen>();
+        copy.stacks = stacks;
+        copy.source = source;
+        return copy;
+    }
+    public override Color getPowerIndicatorColor() {
+        return Color.red;
+    }
+}

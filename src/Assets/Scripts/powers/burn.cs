@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class burn : power
+{
+    void Awake()
+    {
+        id = "Burn";
+        base.Awake();
+        isDebuff = true;
+    }
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public override void triggerEndOfSecond() {
+        if(owner != null) {
+            owner.delayLoseHealth(stacks,0.1f, source, false);
+        }
+        stacks/=2;
+        if(stacks <= 0){removePower();};
+    }
+
+    public override power mirror() {
+        regen copy =  ScriptableObject.CreateInstance<regen>();
+        copy.stacks = stacks;
+        copy.source = source;
+        return copy;
+    }
+    public override Color getPowerIndicatorColor() {
+        return Color.red;
+    }
+}
