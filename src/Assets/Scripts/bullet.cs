@@ -208,45 +208,4 @@ public class bullet : abstractBullet
             return null;
         }
     }
-
-    //append special effects to enemy.
-    override protected void applyModifier(creature r)
-    {
-        float knockbackAmt = modifier.specialAttackGrantee[5];
-        if (r is Enemy)
-        {
-            if (knockbackAmt > 0)
-            {
-                Enemy e = (Enemy)r;
-                if (knockbackAmt >= 10)
-                {
-                    e.applyKnockBack(knockbackAmt, true);
-                }
-                else
-                {
-                    e.applyKnockBack(knockbackAmt, false);
-                }
-            }
-        }
-
-        if (modifier != null)
-        {
-            foreach(power p in modifier.powerApplied)
-            {
-                if(!p.isDebuff)
-                {
-                    power pr = p.mirror();
-                    if (pr != null)
-                    {
-                        r.applyPower(pr);
-                    }
-                }
-                else
-                {
-                    power pr = p.makecopy();
-                    r.applyPower(pr);
-                }
-            }
-        }
-    }
 }

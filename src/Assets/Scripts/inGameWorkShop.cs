@@ -51,26 +51,8 @@ public class inGameWorkShop : MonoBehaviour
     public List<List<string>> loadData(string fileName)
     {
         //I have a bad feeling about this...
-        FileStream excelStream = File.Open("Assets/Datas/" + fileName, FileMode.Open, FileAccess.Read);
         //Blocking
-        DataSet ds = ExcelReaderFactory.CreateOpenXmlReader(excelStream).AsDataSet();
-        List<List<string>> allData = new List<List<string>>();
-
-        int rs = ds.Tables[0].Columns.Count;
-        int end = ds.Tables[0].Rows.Count;
-        for (int row = 1; row < end; row++)
-        {
-            string sv = null;
-            allData.Add(new List<string>());
-            for (int i = 0; i < rs; i++)
-            {
-                sv = ds.Tables[0].Rows[row][i].ToString();
-                if (sv == "") continue;
-                allData[row - 1].Add(sv);
-            }
-        }
-        excelStream.Close();
-        return allData;
+        return utils.loadData(fileName);
     }
 
     public void initializeWS()

@@ -335,7 +335,7 @@ public class placeableObject : MonoBehaviour
     //returns the tier's value
     public int calculatePrice()
     {
-        return (int)Mathf.Pow(tier + 1, 2);
+        return utils.calculatePrice(tier);
     }
 
     //sell price calculation

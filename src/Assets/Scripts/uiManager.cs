@@ -671,11 +671,11 @@ public class uiManager : MonoBehaviour
         difficultyIndicator.text = amount.ToString() +": "+ runicsAtlas.UITextAtlas[3+amount];
         spoilLevelIndicator.text = "LV: " + gamemanager.calcSpoilByDifficulty().ToString();
 
-        string evaluativeReward = utils.floatToStr(gamemanager.calcRewardByDifficulty(overideBypass:false), true, false, false);
+        string evaluativeReward = utils.floatToStr(gamemanager.calcRewardByDifficulty(), true, false, false);
 
         if (gamemanager.playermanager.ownedRunePage.allRuneBuff != null)
         {
-            evaluativeReward = utils.floatToStr(gamemanager.getRewardMultiplier(calculateRaw:false), true, false, false);
+            evaluativeReward = utils.floatToStr(gamemanager.getRewardMultiplier(1), true, false, false);
         }
 
         rewardMultIndicator.text = "x " + evaluativeReward;

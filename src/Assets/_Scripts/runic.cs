@@ -718,7 +718,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
         }
 
         int q = quantity;
-        ArrayList targetList = gamemanager.pickRandomEnemies(q, this.transform.position, shotRange, initialTarget, true);
+        List<Enemy> targetList = gamemanager.pickRandomEnemies(q, this.transform.position, shotRange, initialTarget, true);
 
         foreach(Enemy e in targetList)
         {
