@@ -919,7 +919,7 @@ public class playerManager : MonoBehaviour
 
         string jsonString = JsonUtility.ToJson(playerdata);
 
-        using (StreamWriter fp = new StreamWriter(Application.streamingAssetsPath + "\\playerData.json"))
+        using (StreamWriter fp = new StreamWriter(Application.streamingAssetsPath + "/playerData.json"))
         {
             fp.WriteLine(jsonString);
             fp.Close();
