@@ -1,0 +1,40 @@
+using UnityEngine;
+
+//前线, 敌人在这里停下攻击, 耐久为0后敌人继续前进
+public class battleFront : MonoBehaviour
+{
+    public float maxDurability = 100f;
+    public float durability = 100f;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+
+    public void getAttacked(float damage, int row)
+    {
+        if (durability <= 0)
+        {
+            return;
+        }
+        durability = Mathf.Max(durability - damage, 0);
+    }
+
+    public bool getEffectivity()
+    {
+        return durability > 0;
+    }
+
+    public void repair(float amount)
+    {
+        durability = Mathf.Min(durability + amount, maxDurability);
+    }
+
+    public void restore()
+    {
+        durability = maxDurability;
+    }
+}
