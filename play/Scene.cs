@@ -576,6 +576,7 @@ public static class Scene
         {
             var item = Add<upgradeItem>("upgrade" + s + "Item", ws);
             item.text = Tmp("upgrade" + s + "Text", item.gameObject);
+            item.bonusNode = nodes["WS" + s.ToLowerInvariant()];
             Btn("upgrade" + s, item.gameObject, item.upgrade);
             return item;
         }).ToArray();

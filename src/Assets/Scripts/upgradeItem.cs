@@ -8,6 +8,7 @@ public class upgradeItem : MonoBehaviour
     public float[] stat = new float[0];  //每一级的百分比, 从0级开始
     public float[] price = new float[0]; //升到下一级的价格
     public int level;
+    public abstractNode bonusNode; //科技树里对应的工坊节点, 每级让开局多一级
 
     playerManager playermanager;
 
@@ -39,7 +40,7 @@ public class upgradeItem : MonoBehaviour
 
     public void onGameStart()
     {
-        level = 0;
+        level = Mathf.Min(bonusNode.getBonusWSLevel(), stat.Length - 1);
         updateText();
     }
 
