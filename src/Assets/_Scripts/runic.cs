@@ -627,7 +627,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
         }
 
         specialAttackChance = playermanager.calcSpecialAttackChance((float[])baseSpecialAttackChance.Clone(), this.runicKinds);
-        specialAttackFactor = playermanager.calcSpecialAttackChance((float[])baseSpecialAttackFactor.Clone(), this.runicKinds);
+        specialAttackFactor = playermanager.calcSpecialAttackFactor((float[])baseSpecialAttackFactor.Clone(), this.runicKinds);
     }
 
     public void resetMana(){

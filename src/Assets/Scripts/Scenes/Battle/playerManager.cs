@@ -701,7 +701,7 @@ public class playerManager : MonoBehaviour
         {
             if (kindsList.ContainsKey(s))
             {
-                factor = ((abstractKind)kindsList[s]).calcSpecialAttackChance(factor);
+                factor = ((abstractKind)kindsList[s]).calcSpecialAttackFactor(factor);
             }
         }
         factor[0] += ownedRunePage.allRuneBuff.buffs[3];
@@ -873,7 +873,7 @@ public class playerManager : MonoBehaviour
                     onDeck.placedgrid.loseObject(onDeck);
                     Destroy(onDeck.gameObject);
                     ownedRunics.Remove(n);
-                    n.placedgrid.loseObject(onDeck);
+                    n.placedgrid.loseObject(n);
                     Destroy(n.gameObject);
 
 
