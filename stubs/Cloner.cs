@@ -121,15 +121,7 @@ namespace UnityEngine
                 var items = new List<object>();
                 if (value != null)
                     foreach (object item in (IEnumerable)value) items.Add(CopyValue(item, element, depth + 1));
-                if (type.IsArray)
-                {
-                    Array array = Array.CreateInstance(element, items.Count);
-                    for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
-                    return array;
-                }
-                var list = (IList)Activator.CreateInstance(type);
-                foreach (object item in items) list.Add(item);
-                return list;
+                return SerializationRules.Collection(type, element, items);
             }
 
             if (SerializationRules.IsSerializableClass(type))

@@ -143,15 +143,7 @@ namespace UnityEngine
                 var items = new List<object>();
                 foreach (JsonElement item in e.EnumerateArray())
                     items.Add(ReadValue(item, element, element.IsValueType ? Activator.CreateInstance(element) : null, depth + 1));
-                if (t.IsArray)
-                {
-                    Array array = Array.CreateInstance(element, items.Count);
-                    for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
-                    return array;
-                }
-                var list = (IList)Activator.CreateInstance(t);
-                foreach (object item in items) list.Add(item);
-                return list;
+                return SerializationRules.Collection(t, element, items);
             }
             if (SerializationRules.IsSerializableClass(t))
             {

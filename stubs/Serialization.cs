@@ -1,5 +1,6 @@
 // Stand-in for Unity's serialization rules (which fields Instantiate and JsonUtility copy) (Unity is not available here).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -10,6 +11,20 @@ namespace UnityEngine
     {
         static readonly Assembly stubAssembly = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+
+        // An array or List<T> of the given type holding the items.
+        internal static object Collection(Type type, Type element, List<object> items)
+        {
+            if (type.IsArray)
+            {
+                Array array = Array.CreateInstance(element, items.Count);
+                for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+                return array;
+            }
+            var list = (IList)Activator.CreateInstance(type);
+            foreach (object item in items) list.Add(item);
+            return list;
+        }
 
         // Public and [SerializeField] instance fields of serializable types, base class first.
         // Fields of the stand-in's own Object classes are left out (their state is copied by Component.CopyFrom).
