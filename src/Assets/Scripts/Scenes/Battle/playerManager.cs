@@ -873,7 +873,7 @@ public class playerManager : MonoBehaviour
                     onDeck.placedgrid.loseObject(onDeck);
                     Destroy(onDeck.gameObject);
                     ownedRunics.Remove(n);
-                    n.placedgrid.loseObject(n);
+                    n.placedgrid.loseObject(onDeck);
                     Destroy(n.gameObject);
 
 
