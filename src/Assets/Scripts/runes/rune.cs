@@ -45,6 +45,7 @@ public class rune : placeableObject
     public void shatter(float ratio = 0.8f) {
         float gain = calcShatterGain(ratio);
         playermanager.getRuneEnergy(gain);
+        if(placedRuneSlot != null) {placedRuneSlot.loseRune(this);};
         playermanager.loseRune(runedata);
         uimanager.unselectRune(this);
         Destroy(gameObject);
