@@ -82,7 +82,6 @@ namespace UnityEngine
         {
             var g = new GameObject(original.name);
             g.tag = original.tag;
-            g.layer = original.layer;
             g.SetActiveSilently(original.activeSelf);
             map[original] = g;
             foreach (Component c in original.components)

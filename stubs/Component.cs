@@ -24,7 +24,6 @@ namespace UnityEngine
             if (go != null) go.name = value; else base.SetName(value);
         }
 
-        public bool CompareTag(string tag) => go.tag == tag;
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);

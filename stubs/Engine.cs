@@ -257,7 +257,6 @@ namespace UnityEngine
         internal static double exactUnscaledTime;
 
         public static float time => (float)exactTime;
-        public static float unscaledTime => (float)exactUnscaledTime;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }

@@ -12,7 +12,6 @@ namespace UnityEngine
         bool active = true;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
 
@@ -53,7 +52,6 @@ namespace UnityEngine
         // Sets activeSelf without waking anything (used while building a copy).
         internal void SetActiveSilently(bool value) => active = value;
 
-        public bool CompareTag(string tag) => this.tag == tag;
 
         // ---- components ----
 

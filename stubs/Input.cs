@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input and KeyCode; the start sets keys, mouse buttons, the pointer and axes (Unity is not available here).
+// Stand-in for UnityEngine.Input and KeyCode; the start sets keys, mouse buttons and the pointer (Unity is not available here).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,12 +15,10 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<string> held = new HashSet<string>();
-        static readonly HashSet<string> down = new HashSet<string>();
         static readonly HashSet<string> up = new HashSet<string>();
         static readonly bool[] mouseHeld = new bool[3];
         static readonly bool[] mouseDown = new bool[3];
         static readonly bool[] mouseUp = new bool[3];
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
 
@@ -42,23 +40,21 @@ namespace UnityEngine
         }
 
         public static bool GetKey(string name) => held.Contains(name);
-        public static bool GetKeyDown(string name) => down.Contains(name);
         public static bool GetKeyUp(string name) => up.Contains(name);
         public static bool GetKey(KeyCode key) => held.Contains(NameOf(key));
-        public static bool GetKeyDown(KeyCode key) => down.Contains(NameOf(key));
         public static bool GetKeyUp(KeyCode key) => up.Contains(NameOf(key));
 
-        public static bool GetMouseButton(int button) => button >= 0 && button < 3 && mouseHeld[button];
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && mouseDown[button];
         public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && mouseUp[button];
 
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        // the console start has no scroll wheel
+        public static float GetAxis(string axisName) => 0f;
 
         // ---- stub-only setters used by the start ----
 
         public static void Press(string key)
         {
-            if (held.Add(key)) down.Add(key);
+            held.Add(key);
         }
 
         public static void Release(string key)
@@ -78,12 +74,9 @@ namespace UnityEngine
             mouseHeld[button] = false;
         }
 
-        public static void SetAxis(string name, float value) => axes[name] = value;
-
         // Clears the one-frame flags (end of every frame).
         internal static void EndFrame()
         {
-            down.Clear();
             up.Clear();
             for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }
         }
@@ -93,7 +86,6 @@ namespace UnityEngine
             held.Clear();
             EndFrame();
             for (int i = 0; i < 3; i++) mouseHeld[i] = false;
-            axes.Clear();
             mousePosition = Vector3.zero;
         }
     }

@@ -76,41 +76,17 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         bool on = true;
-        ToggleGroup toggleGroup;
 
-        public ToggleGroup group
-        {
-            get => toggleGroup;
-            set
-            {
-                if (toggleGroup != null) toggleGroup.toggles.Remove(this);
-                toggleGroup = value;
-                if (value != null && !value.toggles.Contains(this)) value.toggles.Add(this);
-            }
-        }
-
-        // Setting a new value invokes onValueChanged; inside an active group, turning one on turns the others off.
+        // Setting a new value invokes onValueChanged.
         public bool isOn
         {
             get => on;
-            set => Set(value, true);
-        }
-
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
-        void Set(bool value, bool sendCallback)
-        {
-            if (on == value) return;
-            on = value;
-            if (toggleGroup != null && toggleGroup.isActiveAndEnabled && isActiveAndEnabled)
+            set
             {
-                if (on || (!toggleGroup.AnyTogglesOn() && !toggleGroup.allowSwitchOff))
-                {
-                    on = true;
-                    toggleGroup.NotifyToggleOn(this, sendCallback);
-                }
+                if (on == value) return;
+                on = value;
+                onValueChanged.Invoke(on);
             }
-            if (sendCallback) onValueChanged.Invoke(on);
         }
 
         internal override void CopyFrom(Component source, Cloner cloner)
@@ -118,37 +94,11 @@ namespace UnityEngine.UI
             base.CopyFrom(source, cloner);
             var s = (Toggle)source;
             on = s.on;
-            group = cloner.Map(s.toggleGroup);
         }
     }
 
     public class ToggleGroup : UIBehaviour
     {
-        internal readonly List<Toggle> toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get; set; }
-
-        public bool AnyTogglesOn()
-        {
-            foreach (Toggle t in toggles)
-                if (t.isActiveAndEnabled && t.isOn) return true;
-            return false;
-        }
-
-        internal void NotifyToggleOn(Toggle toggle, bool sendCallback)
-        {
-            foreach (Toggle t in toggles.ToArray())
-            {
-                if (t == toggle || !t.isActiveAndEnabled) continue;
-                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            }
-        }
-
-        internal override void CopyFrom(Component source, Cloner cloner)
-        {
-            base.CopyFrom(source, cloner);
-            allowSwitchOff = ((ToggleGroup)source).allowSwitchOff;
-        }
     }
 
     public class ScrollRect : UIBehaviour
