@@ -6,14 +6,6 @@ public class battleFront : MonoBehaviour
     public float maxDurability = 100f;
     public float durability = 100f;
 
-    void Start()
-    {
-    }
-
-    void Update()
-    {
-    }
-
     public void getAttacked(float damage, int row)
     {
         if (durability <= 0)
