@@ -21,7 +21,7 @@ public abstract class abstractAbility : ScriptableObject, visible
     protected void Awake()
     {
         currentCooldown = cooldown;
-        if (runicsAtlas.skillsTextAtlas != null && runicsAtlas.skillsTextAtlas.ContainsKey(abilityID))
+        if (runicsAtlas.skillsTextAtlas.ContainsKey(abilityID))
         {
             description abilityDescription = (description)runicsAtlas.skillsTextAtlas[abilityID];
             abilityName = abilityDescription.name;

@@ -24,7 +24,7 @@ public class waveManager : MonoBehaviour
     public int bossEvery = 5;
 
     public float spawnX = 21f;
-    public float[] laneY = new float[] { -7f, -3.5f, 0f, 3.5f, 7f };
+    public float[] laneY; //由敌方网格的行得出
 
     public int difficulty;
     public bool running;
@@ -53,19 +53,13 @@ public class waveManager : MonoBehaviour
     {
         StopAllCoroutines();
         this.difficulty = difficulty;
-        if (front != null)
-        {
-            front.restore();
-        }
+        front.restore();
         //敌人的行 = 敌方网格的行
         baseGrid[,] grids = gamemanager.enemyGrids;
-        if (grids != null && grids.GetLength(1) > 0)
+        laneY = new float[grids.GetLength(1)];
+        for (int j = 0; j < laneY.Length; j++)
         {
-            laneY = new float[grids.GetLength(1)];
-            for (int j = 0; j < laneY.Length; j++)
-            {
-                laneY[j] = grids[0, j].transform.position.y;
-            }
+            laneY[j] = grids[0, j].transform.position.y;
         }
         waveNumber = 1;
         calcWaveStats();
