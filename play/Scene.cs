@@ -600,7 +600,6 @@ public static class Scene
         gm.gameSpeedMult = 1;
         wm.enemy = new[] { grunt, runner, brute, archer };
         wm.bossEnemy = boss;
-        wm.front = front;
         player.gamemanager = gmGo;
         player.ingameworkshop = wsc;
         player.startRunics = new[] { r };

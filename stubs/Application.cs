@@ -53,7 +53,6 @@ namespace UnityEngine
             {
                 if (systemTypeInstance == null || systemTypeInstance.IsInstanceOfType(obj)) return obj;
                 if (obj is GameObject g && typeof(Component).IsAssignableFrom(systemTypeInstance)) return g.GetComponent(systemTypeInstance);
-                if (obj is Component c && systemTypeInstance == typeof(GameObject)) return c.gameObject;
                 return null;
             }
             if (systemTypeInstance == null || systemTypeInstance.IsAssignableFrom(typeof(Sprite)))

@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal object waitingFor;
         internal int yieldFrame;
@@ -39,7 +38,6 @@ namespace UnityEngine
                 return null;
             }
             var c = new Coroutine { owner = owner, routine = routine };
-            c.stack.Push(routine);
             running.Add(c);
             Advance(c);
             return c;
@@ -48,46 +46,29 @@ namespace UnityEngine
         // Runs the coroutine until it yields something to wait for, or ends.
         static void Advance(Coroutine c)
         {
-            while (c.stack.Count > 0 && !c.done)
+            bool moved;
+            try { moved = c.routine.MoveNext(); }
+            catch (Exception e)
             {
-                IEnumerator top = c.stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e)
-                {
-                    Engine.Report(e);
-                    c.done = true;
-                    return;
-                }
-                if (c.done) return;
-                if (!moved)
-                {
-                    c.stack.Pop();
-                    continue;
-                }
-                object y = top.Current;
-                if (y is IEnumerator nested)
-                {
-                    c.stack.Push(nested);
-                    continue;
-                }
-                c.waitingFor = y;
-                c.yieldFrame = Time.frameCount;
-                if (y is WaitForSeconds w) c.resumeAt = Time.exactTime + w.seconds;
+                Engine.Report(e);
+                c.done = true;
                 return;
             }
-            c.done = true;
+            if (c.done) return;
+            if (!moved)
+            {
+                c.done = true;
+                return;
+            }
+            c.waitingFor = c.routine.Current;
+            c.yieldFrame = Time.frameCount;
+            if (c.waitingFor is WaitForSeconds w) c.resumeAt = Time.exactTime + w.seconds;
         }
 
         static bool Ready(Coroutine c)
         {
             if (Time.frameCount <= c.yieldFrame) return false;
-            switch (c.waitingFor)
-            {
-                case WaitForSeconds _: return Time.exactTime + 1e-6 >= c.resumeAt;
-                case Coroutine other: return other.done;
-                default: return true;
-            }
+            return !(c.waitingFor is WaitForSeconds) || Time.exactTime + 1e-6 >= c.resumeAt;
         }
 
         // One frame's coroutine phase.
@@ -111,12 +92,6 @@ namespace UnityEngine
         internal static void Stop(Coroutine c)
         {
             if (c != null) c.done = true;
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in running)
-                if (ReferenceEquals(c.owner, owner) && ReferenceEquals(c.routine, routine)) c.done = true;
         }
 
         internal static void StopAll(MonoBehaviour owner)

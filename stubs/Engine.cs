@@ -254,11 +254,9 @@ namespace UnityEngine
     public static class Time
     {
         internal static double exactTime;
-        internal static double exactUnscaledTime;
 
         public static float time => (float)exactTime;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
 
         static float scale = 1f;
@@ -271,18 +269,14 @@ namespace UnityEngine
         internal static void Advance(float frame)
         {
             frameCount++;
-            unscaledDeltaTime = frame;
             deltaTime = frame * scale;
-            exactUnscaledTime += frame;
             exactTime += deltaTime;
         }
 
         internal static void Reset()
         {
             exactTime = 0;
-            exactUnscaledTime = 0;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             frameCount = 0;
             scale = 1f;
         }

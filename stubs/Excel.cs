@@ -5,10 +5,9 @@ using System.IO;
 
 namespace Excel
 {
-    public interface IExcelDataReader : IDisposable
+    public interface IExcelDataReader
     {
         DataSet AsDataSet();
-        void Close();
     }
 
     public static class ExcelReaderFactory
@@ -50,9 +49,5 @@ namespace Excel
             result.AcceptChanges();
             return result;
         }
-
-        public void Close() => reader.Close();
-
-        public void Dispose() => reader.Dispose();
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -93,22 +91,16 @@ namespace UnityEngine
             return component != null;
         }
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>() => activeInHierarchy ? FindInChildren<T>(this) : default;
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy) return default;
-            return FindInChildren<T>(this, includeInactive);
-        }
-
-        static T FindInChildren<T>(GameObject g, bool includeInactive)
+        static T FindInChildren<T>(GameObject g)
         {
             T own = g.GetComponent<T>();
             if (own != null) return own;
             foreach (Transform child in g.ownTransform.children)
             {
-                if (!includeInactive && !child.go.active) continue;
-                T found = FindInChildren<T>(child.go, includeInactive);
+                if (!child.go.active) continue;
+                T found = FindInChildren<T>(child.go);
                 if (found != null) return found;
             }
             return default;
@@ -131,41 +123,23 @@ namespace UnityEngine
                 if (includeInactive || child.go.active) CollectInChildren(child.go, includeInactive, result);
         }
 
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-
-        public T GetComponentInParent<T>(bool includeInactive)
+        public T GetComponentInParent<T>()
         {
             for (Transform t = ownTransform; t != null; t = t.parentTransform)
             {
-                if (!includeInactive && !t.go.activeInHierarchy) continue;
+                if (!t.go.activeInHierarchy) continue;
                 T found = t.go.GetComponent<T>();
                 if (found != null) return found;
             }
             return default;
         }
 
-        // ---- Find: by name, or by path "a/b/c", among active scene objects ----
+        // ---- Find: by name among active scene objects ----
 
         public static GameObject Find(string name)
         {
-            if (string.IsNullOrEmpty(name)) return null;
-            bool fromRoot = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
-            string last = parts[parts.Length - 1];
             foreach (GameObject g in Engine.sceneObjects)
-            {
-                if (g.name != last || !g.activeInHierarchy) continue;
-                if (parts.Length == 1 && !fromRoot) return g;
-                Transform t = g.ownTransform;
-                bool match = true;
-                for (int i = parts.Length - 2; i >= 0; i--)
-                {
-                    t = t.parentTransform;
-                    if (t == null || t.go.name != parts[i]) { match = false; break; }
-                }
-                if (match && fromRoot && t.parentTransform != null) match = false;
-                if (match) return g;
-            }
+                if (g.name == name && g.activeInHierarchy) return g;
             return null;
         }
 

@@ -13,33 +13,24 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             var stream = new MemoryStream();
-            var options = new JsonWriterOptions { Indented = prettyPrint, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+            var options = new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
             using (var writer = new Utf8JsonWriter(stream, options))
                 WriteObject(writer, obj, obj.GetType(), 0);
             return Encoding.UTF8.GetString(stream.ToArray());
         }
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
-            if (string.IsNullOrEmpty(json)) return null;
-            if (typeof(Object).IsAssignableFrom(type))
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            JsonDocument doc;
-            try { doc = JsonDocument.Parse(json); }
-            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
-            using (doc)
+            if (string.IsNullOrEmpty(json)) return default;
+            using (JsonDocument doc = JsonDocument.Parse(json))
             {
-                object result = SerializationRules.New(type);
-                if (doc.RootElement.ValueKind == JsonValueKind.Object) ReadFields(result, doc.RootElement, type, 0);
-                return result;
+                object result = SerializationRules.New(typeof(T));
+                if (doc.RootElement.ValueKind == JsonValueKind.Object) ReadFields(result, doc.RootElement, typeof(T), 0);
+                return (T)result;
             }
         }
 
@@ -60,21 +51,8 @@ namespace UnityEngine
         static void WriteValue(Utf8JsonWriter w, object v, Type t, int depth)
         {
             if (t == typeof(string)) { w.WriteStringValue((string)v ?? ""); return; }
-            if (t == typeof(bool)) { w.WriteBooleanValue((bool)v); return; }
-            if (t.IsEnum) { w.WriteNumberValue(Convert.ToInt64(v, CultureInfo.InvariantCulture)); return; }
-            if (t == typeof(float)) { WriteReal(w, (float)v); return; }
-            if (t == typeof(double)) { WriteReal(w, (double)v); return; }
-            if (t == typeof(char)) { w.WriteNumberValue((int)(char)v); return; }
-            if (t == typeof(ulong)) { w.WriteNumberValue((ulong)v); return; }
-            if (t.IsPrimitive) { w.WriteNumberValue(Convert.ToInt64(v, CultureInfo.InvariantCulture)); return; }
-            if (SerializationRules.IsObjectReference(t))
-            {
-                w.WriteStartObject();
-                w.WriteNumber("instanceID", v is Object o && !Object.IsNull(o) ? o.GetInstanceID() : 0);
-                w.WriteEndObject();
-                return;
-            }
-            if (SerializationRules.IsEvent(t)) { w.WriteStartObject(); w.WriteEndObject(); return; }
+            if (t == typeof(float)) { w.WriteNumberValue((float)v); return; }
+            if (t.IsEnum || t.IsPrimitive) { w.WriteNumberValue(Convert.ToInt64(v, CultureInfo.InvariantCulture)); return; }
             Type element = SerializationRules.CollectionElement(t);
             if (element != null)
             {
@@ -92,18 +70,6 @@ namespace UnityEngine
             w.WriteNullValue();
         }
 
-        static void WriteReal(Utf8JsonWriter w, double d)
-        {
-            if (double.IsFinite(d)) w.WriteNumberValue(d);
-            else w.WriteStringValue(d.ToString(CultureInfo.InvariantCulture));
-        }
-
-        static void WriteReal(Utf8JsonWriter w, float f)
-        {
-            if (float.IsFinite(f)) w.WriteNumberValue(f);
-            else w.WriteStringValue(f.ToString(CultureInfo.InvariantCulture));
-        }
-
         // ---- reading ----
 
         static void ReadFields(object target, JsonElement e, Type type, int depth)
@@ -117,25 +83,14 @@ namespace UnityEngine
         {
             JsonValueKind kind = e.ValueKind;
             if (t == typeof(string)) return kind == JsonValueKind.String ? e.GetString() : existing;
-            if (t == typeof(bool)) return kind == JsonValueKind.True ? true : kind == JsonValueKind.False ? false : existing;
             if (t.IsEnum) return kind == JsonValueKind.Number && e.TryGetInt64(out long ev) ? Enum.ToObject(t, ev) : existing;
             if (t.IsPrimitive)
             {
-                double d;
-                if (kind == JsonValueKind.Number)
-                {
-                    if (t == typeof(long) && e.TryGetInt64(out long l)) return l;
-                    if (t == typeof(ulong) && e.TryGetUInt64(out ulong ul)) return ul;
-                    d = e.GetDouble();
-                }
-                else if (kind == JsonValueKind.String && double.TryParse(e.GetString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d)) { }
-                else return existing;
+                if (kind != JsonValueKind.Number) return existing;
+                double d = e.GetDouble();
                 if (t == typeof(float)) return (float)d;
-                if (t == typeof(double)) return d;
-                if (t == typeof(char)) return (char)(int)d;
                 return Convert.ChangeType(Math.Truncate(d), t, CultureInfo.InvariantCulture);
             }
-            if (SerializationRules.IsObjectReference(t) || SerializationRules.IsEvent(t)) return existing;
             Type element = SerializationRules.CollectionElement(t);
             if (element != null)
             {

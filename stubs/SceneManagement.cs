@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.SceneManagement and UnityEngine.Serialization, which the game imports but does not call (Unity is not available here).
-using System;
-
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
@@ -8,12 +6,10 @@ namespace UnityEngine.SceneManagement
     }
 }
 
+// a namespace with no type in it does not reach the game's assembly
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class FormerlySerializedAsAttribute : Attribute
+    internal static class Namespace
     {
-        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-        public string oldName { get; }
     }
 }

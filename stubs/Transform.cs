@@ -40,12 +40,6 @@ namespace UnityEngine
             set => storedRotation = value;
         }
 
-        public Quaternion localRotation
-        {
-            get => storedRotation;
-            set => storedRotation = value;
-        }
-
         public Vector3 up => Vector3.up;
         public Vector3 right => Vector3.right;
 
@@ -122,7 +116,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position = position + translation;
         public void Translate(Vector3 translation, Space relativeTo) => position = position + translation;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z));
 
         internal override void CopyFrom(Component source, Cloner cloner)
         {

@@ -120,7 +120,7 @@ public class BattleTests : TestScene
         Assert.Contains("text enemyAttack: 5", screen);
         Assert.Contains("text enemyHealth: 25", screen);
         screen = Do("wait 10");
-        Assert.Contains("bar waveProgressBar: 5", screen);
+        Assert.Contains("bar waveProgressBar: 50.5%\n", screen);
         screen = Do("wait 16");
         Assert.Contains("text waveText: 2", screen);
         Assert.Contains("text waveAttack: 5.4", screen);

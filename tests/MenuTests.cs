@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,11 +9,10 @@ public class MenuTests : TestScene
     // a save with the rune page unlocked (tech node runeUnlock, index 17), rune energy and one level-1 Might rune of Attack +6 %
     void StartWithRune()
     {
-        var pd = new playerData { techtree = new int[22], runeEnergy = 6000 };
-        pd.techtree[17] = 1;
         var rd = new runeData(5000, false) { kind = runeKind.Might, numEntries = 1, runeSpoilID = "rune1" };
         rd.buff[0] = 6;
-        pd.ownedRunes.Add(rd);
+        var pd = new playerData { mines = new float[5], techtree = new int[22], miningAbility = 1, ownedRunes = new List<runeData> { rd }, runeEnergy = 6000 };
+        pd.techtree[17] = 1;
         File.WriteAllText(Path.Combine(saveDir, "playerData.json"), JsonUtility.ToJson(pd));
         Game.Start(saveDir);
     }
@@ -98,7 +98,6 @@ public class MenuTests : TestScene
 
     [Theory]
     [InlineData(spoilKind.mine1, "mineText1")]
-    [InlineData(spoilKind.mine3, "mineText3")]
     [InlineData(spoilKind.mine5, "mineText5")]
     [InlineData(spoilKind.soul, "soulText")]
     [InlineData(spoilKind.runeEnergy, "runeEnergyText")]

@@ -27,11 +27,6 @@ public abstract class abstractAbility : ScriptableObject, visible
             abilityName = abilityDescription.name;
             simpleDescription = abilityDescription.simple_description;
         }
-        else
-        {
-            abilityName = abilityID;
-            simpleDescription = "";
-        }
         abilityImage = Resources.Load("abilityImages/" + abilityID, typeof(Sprite)) as Sprite;
     }
 
@@ -81,7 +76,7 @@ public abstract class abstractAbility : ScriptableObject, visible
 
     public float getAmount(float[] arr)
     {
-        return arr[Mathf.Clamp(skillLevel - 1, 0, arr.Length - 1)];
+        return arr[skillLevel - 1];
     }
 
     public string parseDescription()
@@ -91,7 +86,7 @@ public abstract class abstractAbility : ScriptableObject, visible
         return getString;
     }
 
-    public string parseArray(float[] arr, int level = 0, float mult = 1)
+    public string parseArray(float[] arr, int level = 0)
     {
         string text = "";
         for (int i = 0; i < arr.Length; i++)
@@ -104,7 +99,7 @@ public abstract class abstractAbility : ScriptableObject, visible
             {
                 text += "<color=#ff0000>";
             }
-            text += (arr[i] * mult).ToString();
+            text += arr[i].ToString();
             if (i == level - 1)
             {
                 text += "</color>";

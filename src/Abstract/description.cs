@@ -2,5 +2,8 @@
 [System.Serializable]
 public class description
 {
-    public string name, simple_description, full_description, favour_description;
+    public string name;
+    public string simple_description;
+    public string full_description;
+    public string favour_description;
 }

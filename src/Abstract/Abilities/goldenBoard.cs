@@ -22,10 +22,7 @@ public class goldenBoard : abstractAbility
         {
             backGround = GameObject.Find("backGround");
         }
-        if (backGround != null)
-        {
-            backGround.GetComponent<Renderer>().material.color = new Color(1f, 0.84f, 0f);
-        }
+        backGround.GetComponent<Renderer>().material.color = new Color(1f, 0.84f, 0f);
         coroutineHandler handler = GameObject.Find("coroutineHandler").GetComponent<coroutineHandler>();
         handler.StartCoroutine(handler.goldenBoardActivation(this));
     }

@@ -7,10 +7,15 @@ public class runicData : visible
     public string runicID;
     public int tier;
     public Sprite image;
-    public float baseAttack, baseArmor, baseHealth, baseAttackSpeed, range;
+    public float baseAttack;
+    public float baseArmor;
+    public float baseHealth;
+    public float baseAttackSpeed;
+    public float range;
     public float maxMana;
     public string skillName;
-    public string[] runicClass, runicRace;
+    public string[] runicClass;
+    public string[] runicRace;
 
     //attack, armor, health, range, attack speed, max mana (-1 = no active skill), tier
     public float[] getRunicStatsInfo()

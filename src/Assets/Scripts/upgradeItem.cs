@@ -15,32 +15,26 @@ public class upgradeItem : MonoBehaviour
     public void setPrice(float[] price)
     {
         this.price = price;
-        updateText();
     }
 
     public void setStat(float[] stat)
     {
         this.stat = stat;
-        updateText();
     }
 
     public float getStat()
     {
-        if (stat.Length == 0)
-        {
-            return 0;
-        }
-        return stat[Mathf.Min(level, stat.Length - 1)];
+        return stat[level];
     }
 
     public bool isMaxLevel()
     {
-        return level >= stat.Length - 1 || level >= price.Length;
+        return level >= stat.Length - 1;
     }
 
     public void onGameStart()
     {
-        level = Mathf.Min(bonusNode.getBonusWSLevel(), stat.Length - 1);
+        level = bonusNode.getBonusWSLevel();
         updateText();
     }
 
@@ -66,10 +60,6 @@ public class upgradeItem : MonoBehaviour
 
     public void updateText()
     {
-        if (text == null)
-        {
-            return;
-        }
         if (isMaxLevel())
         {
             text.text = "+" + utils.floatToStr(getStat()) + "%  MAX";

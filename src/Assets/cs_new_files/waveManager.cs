@@ -7,7 +7,6 @@ public class waveManager : MonoBehaviour
 
     public GameObject[] enemy;
     public GameObject bossEnemy;
-    public battleFront front;
 
     public float waveAttack;
     public float waveHealth;
@@ -51,9 +50,8 @@ public class waveManager : MonoBehaviour
 
     public void gameStart(int difficulty)
     {
-        StopAllCoroutines();
         this.difficulty = difficulty;
-        front.restore();
+        gamemanager.theRedLine.restore();
         //敌人的行 = 敌方网格的行
         baseGrid[,] grids = gamemanager.enemyGrids;
         laneY = new float[grids.GetLength(1)];
@@ -104,13 +102,10 @@ public class waveManager : MonoBehaviour
             for (int i = 0; i < enemiesPerWave; i++)
             {
                 //第n波可以出现前n种敌人
-                if (enemy.Length > 0)
-                {
-                    spawnEnemy(enemy[Random.Range(0, Mathf.Min(enemy.Length, waveNumber))], Random.Range(0, laneY.Length));
-                }
+                spawnEnemy(enemy[Random.Range(0, Mathf.Min(enemy.Length, waveNumber))], Random.Range(0, laneY.Length));
                 yield return new WaitForSeconds(waveLength / enemiesPerWave);
             }
-            if (bossEnemy != null && bossEvery > 0 && waveNumber % bossEvery == 0)
+            if (waveNumber % bossEvery == 0)
             {
                 spawnEnemy(bossEnemy, laneY.Length / 2);
             }

@@ -18,10 +18,6 @@ public class animatedImage : MonoBehaviour
 
     public void setDisplayValue(Sprite sprite, Color color)
     {
-        if (image == null)
-        {
-            image = GetComponentInChildren<SpriteRenderer>();
-        }
         image.sprite = sprite;
         image.color = color;
     }

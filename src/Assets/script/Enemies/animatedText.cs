@@ -24,10 +24,6 @@ public class animatedText : MonoBehaviour
 
     public void setDisplayValue(string prefix, string content, string postfix, Color color)
     {
-        if (text == null)
-        {
-            text = GetComponentInChildren<TextMeshProUGUI>();
-        }
         text.text = prefix + content + postfix;
         text.color = color;
     }

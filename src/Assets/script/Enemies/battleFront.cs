@@ -8,10 +8,6 @@ public class battleFront : MonoBehaviour
 
     public void getAttacked(float damage, int row)
     {
-        if (durability <= 0)
-        {
-            return;
-        }
         durability = Mathf.Max(durability - damage, 0);
     }
 

@@ -5,10 +5,10 @@ using System.Collections.Generic;
 public class playerData
 {
     public float souls;
-    public float[] mines = new float[5];
-    public int[] techtree = new int[0];
-    public int miningAbility = 1;
-    public List<runeData> ownedRunes = new List<runeData>();
+    public float[] mines;
+    public int[] techtree;
+    public int miningAbility;
+    public List<runeData> ownedRunes;
     public float runeEnergy;
     public float timeFlask;
     public float enemyShards;
