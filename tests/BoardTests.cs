@@ -82,6 +82,18 @@ public class BoardTests : TestScene
         Assert.Contains("text populationIndicator: 2 / 4", o);
     }
 
+    // a release over a placed runic that nobody drags leaves it on its grid
+    [Fact]
+    public void Rule_AStrayReleaseMovesNothing()
+    {
+        runic hunter = On(-15.75f, -16);
+        Do("drag -15.75 -16 -15.75 7");
+        string o = Do("drag 0 -10 -15.75 7");
+        Assert.Same(hunter.placedgrid, Grid(-15.75f, 7));
+        Assert.Equal(1, player.currentPopulation);
+        Assert.DoesNotContain("populationIndicator", o);
+    }
+
     [Fact]
     public void J6_SelectAndInspectARunic()
     {

@@ -147,6 +147,8 @@ public class MenuTests : TestScene
         Assert.Contains("text generalText(Clone): Attack+ 6%", s);
         Assert.Equal(6, player.ownedRunePage.allRuneBuff.buffs[0]);
         Assert.Contains("\"equipped\":1", SaveFile);
+        Do("drag 0 -8 -12 3"); // a stray release over the rune
+        Assert.Equal(6, player.ownedRunePage.allRuneBuff.buffs[0]);
         s = Do("rclick -12 3");
         Assert.Contains("text runeTitle: Rune of Might", s);
         Assert.Contains("text runeUpgradeCost: <sprite=\"runeEnergy\" index=0> 5K", s);

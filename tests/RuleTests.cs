@@ -31,6 +31,21 @@ public class RuleTests : TestScene
         Assert.Equal(grunt.health - times * damage, grunt.currentHealth, 3);
     }
 
+    // a fast bullet that enters its target's trigger and reaches it in the same frame hits once: one kill, paid once
+    [Fact]
+    public void Bullet_EnteringAndReachingItsTargetInOneFrameHitsOnce()
+    {
+        Do("click startButton");
+        Enemy grunt = gm.enemiesList.Cast<Enemy>().First();
+        runic hunter = player.ownedRunics.Cast<runic>().First(r => r.runicID == "Hunter");
+        grunt.currentHealth = 1;
+        hunter.generateBullet(10, ScriptableObject.CreateInstance<attackmodifier>(), grunt.gameObject, false, new bulletEffect(Color.white, 50, null, bulletMoveType.moveTowards));
+        Engine.sceneObjects.Last(g => g.GetComponent<bullet>() != null).transform.position = grunt.transform.position + new Vector3(0.5f, 0, 0);
+        Do("wait 0.1");
+        Assert.Equal(1, player.score);
+        Assert.Equal(1, player.soul);
+    }
+
     [Fact]
     public void Atlas_LoadsEveryTableAndResolvesSkillsAndKinds()
     {

@@ -151,6 +151,7 @@ public class bullet : abstractBullet
         }
         if (!bounceFlag)
         {
+            target = null;
             Destroy(this.gameObject);
         }
     }

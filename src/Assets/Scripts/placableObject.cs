@@ -54,7 +54,7 @@ public class placeableObject : MonoBehaviour
     {
 
         //if we're dragging the object and the mouse button is released, stop dragging it.
-        if (Input.GetMouseButtonUp(0) && !inShopOrLibrary && hovered)
+        if (Input.GetMouseButtonUp(0) && !inShopOrLibrary && hovered && (isdragging || forceDragging))
         {
             endDragging();
         }
