@@ -8,10 +8,12 @@
 //   hold K SECONDS          hold a key down for SECONDS of game time (e.g. hold f 4)
 //   drag X1 Y1 X2 Y2 [shift] left button down at a world point, move, release (buy, place, swap, sell, craft)
 //   rclick X Y              right click at a world point (select a runic, a tech-tree node, a rune)
+//   mdrag X1 Y1 X2 Y2       middle button down at a world point, move, release (pans the camera)
+//   wheel N                 turn the mouse wheel by N in one frame (N > 0 zooms in)
 //   uidrag NAME X Y         drag a backpack / rune-list item (e.g. equipmentItem) onto a world point
 //   hover NAME | hover X Y  pointer over a UI element (tooltips) / over a world point
 //   wait SECONDS            run frames for SECONDS of unscaled time
-//   show                    print the screen: texts, buttons, toggles, grids, enemies, nodes, runes
+//   show                    print the screen: panels, texts, buttons, toggles, backpack, grids, enemies, nodes, runes
 //   seed N                  seed the random numbers
 //   quit
 // NAME: an object name ("NAME(Clone)" counts too), or A/B/NAME for a NAME below A and B (e.g. kindDisplayer/icon,
@@ -52,6 +54,7 @@ public static class Game
         errorsSeen = 0;
         hoveredUI = null;
         quit = false;
+        if (saveDir != null) saveDir = Path.GetFullPath(saveDir); // against the folder the command was run from
         string src = FindSrc();
         Directory.SetCurrentDirectory(src);
         string shipped = Path.Combine(src, "Assets", "StreamingAssets");
@@ -61,7 +64,7 @@ public static class Game
             foreach (var f in Directory.GetFiles(shipped))
                 if (!File.Exists(Path.Combine(saveDir, Path.GetFileName(f)))) File.Copy(f, Path.Combine(saveDir, Path.GetFileName(f)));
         }
-        Application.streamingAssetsPath = saveDir != null ? Path.GetFullPath(saveDir) : shipped;
+        Application.streamingAssetsPath = saveDir ?? shipped;
         Engine.BeginLoad();
         Scene.Build();
         Engine.EndLoad();
@@ -136,17 +139,17 @@ public static class Game
                 {
                     if (p.Length < 5) throw new FormatException();
                     bool shift = p.Length > 5 && p[5] == "shift";
-                    LeaveUI();
-                    Vector3 a = ToScreen(F(p[1]), F(p[2])), b = ToScreen(F(p[3]), F(p[4]));
-                    Input.mousePosition = a; Engine.Frame();
-                    if (shift) Input.Press("left shift");
-                    Input.PressMouse(0); Engine.Frame();
-                    for (int i = 1; i <= 6; i++) { Input.mousePosition = Vector3.Lerp(a, b, i / 6f); Engine.Frame(); }
-                    Input.ReleaseMouse(0); Engine.Frame();
-                    if (shift) Input.Release("left shift");
-                    Engine.Frame();
+                    Stroke(0, p, shift ? "left shift" : null);
                     return "ok: dragged " + p[1] + "," + p[2] + " -> " + p[3] + "," + p[4] + (shift ? " with shift" : "");
                 }
+            case "mdrag":
+                if (p.Length < 5) throw new FormatException();
+                Stroke(2, p, null);
+                return "ok: middle-dragged " + p[1] + "," + p[2] + " -> " + p[3] + "," + p[4];
+            case "wheel":
+                if (p.Length < 2) throw new FormatException();
+                Input.mouseScrollWheel = F(p[1]); Engine.Frame();
+                return "ok: wheel " + p[1];
             case "rclick":
                 if (p.Length < 3) throw new FormatException();
                 LeaveUI();
@@ -172,9 +175,23 @@ public static class Game
                 UnityEngine.Random.InitState(int.Parse(p[1], inv));
                 return "ok: seeded " + p[1];
             case "quit": quit = true; return "bye";
-            case "help": return "commands: click NAME | key K | hold K SECONDS | drag X1 Y1 X2 Y2 [shift] | rclick X Y | uidrag NAME X Y | hover NAME | hover X Y | wait SECONDS | show | seed N | quit";
+            case "help": return "commands: click NAME | key K | hold K SECONDS | drag X1 Y1 X2 Y2 [shift] | rclick X Y | mdrag X1 Y1 X2 Y2 | wheel N | uidrag NAME X Y | hover NAME | hover X Y | wait SECONDS | show | seed N | quit";
             default: return "unknown command: " + p[0] + " (try help)";
         }
+    }
+
+    // mouse button down at the world point p[1],p[2], moved to p[3],p[4] over six frames, released; key held meanwhile
+    static void Stroke(int button, string[] p, string key)
+    {
+        LeaveUI();
+        Vector3 a = ToScreen(F(p[1]), F(p[2])), b = ToScreen(F(p[3]), F(p[4]));
+        Input.mousePosition = a; Engine.Frame();
+        if (key != null) Input.Press(key);
+        Input.PressMouse(button); Engine.Frame();
+        for (int i = 1; i <= 6; i++) { Input.mousePosition = Vector3.Lerp(a, b, i / 6f); Engine.Frame(); }
+        Input.ReleaseMouse(button); Engine.Frame();
+        if (key != null) Input.Release(key);
+        Engine.Frame();
     }
 
     static string Key(string k) => k.ToLowerInvariant() switch { "esc" => "escape", "shift" => "left shift", var s => s };
@@ -304,9 +321,20 @@ public static class Game
     static string V(Vector3 v) => "(" + v.x.ToString("0.##", inv) + "," + v.y.ToString("0.##", inv) + ")";
     static string N(float f) => f.ToString("0.##", inv);
 
+    static string Colour(Color c) =>
+        c == Color.yellow ? "yellow" : c == Color.grey ? "grey" : c == Color.green ? "green" : c == Color.red ? "red" : c == Color.blue ? "blue" : c.ToString();
+    // the colour game code set on a grid or placed object, while it differs from its usual one
+    static string Tint(Color now, Color usual) => now != usual ? " colour " + Colour(now) : "";
+
     static string Placed(placeableObject po)
     {
         if (po == null) return "empty";
+        // basecolor is taken in Start: before it, nothing is known of the usual colour
+        return Described(po) + (po.basecolor == default(Color) ? "" : Tint(po.iconImage.GetComponent<SpriteRenderer>().color, po.basecolor));
+    }
+
+    static string Described(placeableObject po)
+    {
         if (po is runic r)
             return "runic " + r.runicID + " " + r.star + "*" + " tier " + r.tier + " lv " + r.level + " hp " + N(r.currentHealth) + "/" + N(r.health)
                 + (r.isdead ? " dead" : "") + (r.equipped1 != null ? " equip " + r.equipped1.equipmentID : "") + (r.selected ? " selected" : "");
@@ -321,6 +349,7 @@ public static class Game
         if (all) yield return "time " + N(Time.time) + " s";
         yield return "timeScale " + N(Time.timeScale) + (gameManager.inBattle ? " (in battle)" : "");
         if (Camera.main != null) yield return "camera " + V(Camera.main.transform.position) + " fov " + N(Camera.main.fieldOfView);
+        foreach (var p in Scene.panels.Where(p => p.activeInHierarchy)) yield return "panel " + p.name;
         foreach (var g in objs)
         {
             string t = g.GetComponent<Text>() is Text tx && tx.enabled ? tx.text : g.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI tm && tm.enabled ? tm.text : null;
@@ -335,19 +364,23 @@ public static class Game
             if (g.name == "Image" && g.transform.parent?.parent?.name == "upgradeGrid(Clone)" && g.GetComponent<Image>() is Image ring)
                 yield return "F long-hold ring: " + N(ring.fillAmount * 100) + "%";
             if (g.GetComponent<Toggle>() is Toggle tg) yield return "toggle " + PathOf(g).Split('/').Reverse().Take(2).Reverse().Aggregate((x, y) => x + "/" + y) + (tg.isOn ? " on" : " off");
+            if (g.GetComponent<equipmentItem>() is equipmentItem ei && ei.GetComponentInParent<KnapsackPanel>() != null) yield return "backpack equipment " + ei.itemInfo.id;
+            if (g.GetComponent<runicItem>() is runicItem ri && ri.GetComponentInParent<KnapsackPanel>() != null) yield return "backpack runic " + ri.itemInfo.runicID;
         }
         var gm = GameObject.Find("gameManager")?.GetComponent<gameManager>();
         if (gm != null)
         {
             foreach (var line in Grids("friendly", gm.friendlyGrids).Concat(Grids("bench", gm.specGrids)).Concat(Grids("shop", gm.shopGrids))) yield return line;
             foreach (var s in gm.specialGrids.Where(s => s != null))
-                yield return "special " + s.name.Replace("(Clone)", "") + " " + V(s.transform.position) + ": " + Placed(s.placedObject);
+                yield return "special " + s.name.Replace("(Clone)", "") + " " + V(s.transform.position) + ": " + Placed(s.placedObject) + GridTint(s);
         }
-        foreach (var po in objs.Select(g => g.GetComponent<placeableObject>()).Where(po => po != null && po.placedgrid == null && !po.inShopOrLibrary))
+        foreach (var po in objs.Select(g => g.GetComponent<placeableObject>()).Where(po => po != null))
         {
-            if (po is rune ru && ru.placedRuneSlot != null) continue;
-            if (po is abstractEquipment eq && eq.equippedToRunic) continue;
-            else yield return "loose " + Placed(po) + " at " + V(po.transform.position) + (po.isdragging || po.forceDragging ? " (following the mouse)" : "");
+            if (po.isdragging || po.forceDragging) yield return "dragging " + Placed(po) + " at " + V(po.transform.position);
+            else if (po.placedgrid != null || po.inShopOrLibrary) continue;
+            else if (po is rune ru && ru.placedRuneSlot != null) continue;
+            else if (po is abstractEquipment eq && eq.equippedToRunic) continue;
+            else yield return "loose " + Placed(po) + " at " + V(po.transform.position);
         }
         foreach (var e in objs.Select(g => g.GetComponent<Enemy>()).Where(e => e != null))
             yield return "enemy " + e.name.Replace("(Clone)", "") + " " + V(e.transform.position) + " hp " + N(e.currentHealth) + "/" + N(e.health)
@@ -364,6 +397,8 @@ public static class Game
             yield return "runeSlot " + s.slotNumber + " " + V(s.transform.position) + ": " + (s.placedRune != null ? Placed(s.placedRune) : "empty");
     }
 
+    static string GridTint(baseGrid g) => Tint(g.GetComponent<MeshRenderer>().material.color, g.baseColor);
+
     static IEnumerable<string> Grids(string kind, baseGrid[,] grids)
     {
         if (grids == null) yield break;
@@ -377,9 +412,9 @@ public static class Game
         {
             if (g is shopGrid sg)
                 yield return "shop " + V(g.transform.position) + ": " + (sg.inSlotItem != null ? "runic " + sg.inSlotItem.runicID + " tier " + sg.inSlotItem.tier : "empty")
-                    + (sg.priceText != null ? " price " + sg.priceText.text : "");
-            else if (g.placedObject != null || g.mineType >= 0)
-                yield return kind + " " + V(g.transform.position) + ": " + Placed(g.placedObject) + (g.mineType >= 0 ? " mine" + (g.mineType + 1) : "");
+                    + (sg.priceText != null ? " price " + sg.priceText.text : "") + GridTint(g);
+            else if (g.placedObject != null || g.mineType >= 0 || GridTint(g) != "")
+                yield return kind + " " + V(g.transform.position) + ": " + Placed(g.placedObject) + (g.mineType >= 0 ? " mine" + (g.mineType + 1) : "") + GridTint(g);
         }
     }
 }

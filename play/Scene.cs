@@ -12,6 +12,7 @@ using UnityEngine.UI;
 public static class Scene
 {
     public const float GridSize = 3.5f; // baseGrid.gridWidght/girdHeight: the spacing gridMeshCreate's hard-coded positions use
+    public static List<GameObject> panels; // what the game shows and hides with SetActive; the start prints the shown ones
 
     // ---------- small builders ----------
     static GameObject Go(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, bool active = true)
@@ -53,10 +54,11 @@ public static class Scene
     }
     static SpriteRenderer Sprite(string name, GameObject parent, float x = 0, float y = 0, float z = 0) =>
         Add<SpriteRenderer>(name, parent, x, y, z);
-    static BoxCollider Box(GameObject go, float w, float h, bool trigger = false)
+    // flat in z unless a depth is given: the mouse picks the box the pointer's ray enters first
+    static BoxCollider Box(GameObject go, float w, float h, bool trigger = false, float depth = 0)
     {
         var b = go.AddComponent<BoxCollider>();
-        b.size = new Vector3(w, h, 1);
+        b.size = new Vector3(w, h, depth);
         b.isTrigger = trigger;
         return b;
     }
@@ -275,7 +277,7 @@ public static class Scene
         // --- equipment, rune
         var eq = Go("equipment");
         eq.transform.localScale = new Vector3(2, 2, 1);
-        Box(eq, 1, 1).center = new Vector3(0, 0, -1);
+        Box(eq, 1, 1, depth: 1).center = new Vector3(0, 0, -0.5f);
         var ae = eq.AddComponent<abstractEquipment>();
         ae.iconImage = Sprite("iconImage", eq).gameObject;
         ae.objectImage = ae.iconImage;
@@ -598,6 +600,8 @@ public static class Scene
         gm.endGameSpoilsIndicator = spoils;
         gm.runic = r;
         gm.gameSpeedMult = 1;
+        panels = new List<GameObject> { ui.menuCanvas, ui.techTree, ui.techTreeUI, ui.shopUI, ui.runePage, ui.runeUI, ui.runeDisplayPanel, ui.battleCanvas,
+            ui.theShop, ui.enemyInfoPanel, ui.runicDisplayer, inBattleMenu, popup, ui.endBattle };
         wm.enemy = new[] { grunt, runner, brute, archer };
         wm.bossEnemy = boss;
         player.gamemanager = gmGo;

@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly bool[] mouseUp = new bool[3];
 
         public static Vector3 mousePosition { get; set; }
+        public static float mouseScrollWheel { get; set; }
 
         // Unity's key name for a KeyCode ("a", "escape", "left shift", "up" ...).
         static string NameOf(KeyCode key)
@@ -47,8 +48,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && mouseDown[button];
         public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && mouseUp[button];
 
-        // the console start has no scroll wheel
-        public static float GetAxis(string axisName) => 0f;
+        // the wheel's turn in this frame, set by the start
+        public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? mouseScrollWheel : 0f;
 
         // ---- stub-only setters used by the start ----
 
@@ -78,6 +79,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             up.Clear();
+            mouseScrollWheel = 0f;
             for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }
         }
 

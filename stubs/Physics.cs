@@ -9,7 +9,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
-        // World box in the x-y plane; false when the collider has no shape.
+        // World box; false when the collider has no shape.
         internal virtual bool GetBox(out Physics.Box box)
         {
             box = default;
@@ -35,8 +35,9 @@ namespace UnityEngine
             Vector3 p = t.position;
             Vector3 s = t.lossyScale;
             float cx = p.x + center.x * s.x, cy = p.y + center.y * s.y;
-            float hx = size.x * Math.Abs(s.x) / 2f, hy = size.y * Math.Abs(s.y) / 2f;
-            box = new Physics.Box { minX = cx - hx, maxX = cx + hx, minY = cy - hy, maxY = cy + hy, z = p.z + center.z * s.z };
+            float cz = p.z + center.z * s.z;
+            float hx = size.x * Math.Abs(s.x) / 2f, hy = size.y * Math.Abs(s.y) / 2f, hz = size.z * Math.Abs(s.z) / 2f;
+            box = new Physics.Box { minX = cx - hx, maxX = cx + hx, minY = cy - hy, maxY = cy + hy, minZ = cz - hz, maxZ = cz + hz };
             return true;
         }
 
@@ -55,7 +56,7 @@ namespace UnityEngine
 
         internal struct Box
         {
-            public float minX, maxX, minY, maxY, z;
+            public float minX, maxX, minY, maxY, minZ, maxZ;
         }
 
         // Trigger pairs overlapping last frame, keyed by the two collider ids (smaller first).
@@ -126,27 +127,37 @@ namespace UnityEngine
             }
         }
 
+        // narrows [enter, exit] to the depths where origin + d * dir lies within [min, max]; false when nothing is left
+        static bool Slab(ref float enter, ref float exit, float min, float max, float origin, float dir)
+        {
+            if (dir == 0f) return origin >= min && origin <= max && enter <= exit;
+            float a = (min - origin) / dir, b = (max - origin) / dir;
+            enter = Math.Max(enter, Math.Min(a, b));
+            exit = Math.Min(exit, Math.Max(a, b));
+            return enter <= exit;
+        }
+
         internal static void ProcessMouse()
         {
             GameObject over = null;
             Camera cam = Camera.main;
             if (cam != null)
             {
+                // the pointer's ray, one unit of depth a step: from the camera at o, o + d * dir at depth d
                 Vector3 mouse = Input.mousePosition;
-                float camZ = cam.transform.position.z;
+                Vector3 o = cam.transform.position;
+                Vector3 dir = cam.ScreenToWorldPoint(new Vector3(mouse.x, mouse.y, 1f)) - o;
                 Collider top = null;
-                float topZ = 0f;
+                float topDepth = 0f;
                 foreach (KeyValuePair<Collider, Box> entry in LiveBoxes())
                 {
                     Box b = entry.Value;
-                    float depth = b.z - camZ;
-                    if (depth <= 0f) continue;
-                    Vector3 w = cam.ScreenToWorldPoint(new Vector3(mouse.x, mouse.y, depth));
-                    if (w.x < b.minX || w.x > b.maxX || w.y < b.minY || w.y > b.maxY) continue;
-                    if (top == null || b.z < topZ || (b.z == topZ && entry.Key.id > top.id))
+                    float enter = b.minZ - o.z, exit = b.maxZ - o.z;
+                    if (!Slab(ref enter, ref exit, b.minX, b.maxX, o.x, dir.x) || !Slab(ref enter, ref exit, b.minY, b.maxY, o.y, dir.y) || exit <= 0f) continue;
+                    if (top == null || enter < topDepth || (enter == topDepth && entry.Key.id > top.id))
                     {
                         top = entry.Key;
-                        topZ = b.z;
+                        topDepth = enter;
                     }
                 }
                 over = top?.go;

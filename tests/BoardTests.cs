@@ -74,6 +74,7 @@ public class BoardTests : TestScene
         Assert.Same(vanguard, On(-15.75f, 7));
         Assert.True(hunter.forceDragging);
         Assert.Contains("friendly (-15.75,7): runic Vanguard", o);
+        Assert.Contains("dragging runic Hunter", o);
         o = Do("drag 0 0 -12.25 7");
         Assert.Same(hunter, On(-12.25f, 7));
         Assert.False(hunter.forceDragging || gm.isForceDragging);
@@ -152,6 +153,7 @@ public class BoardTests : TestScene
         Assert.True(hunter == null);
         Assert.Null(Grid(-28, 4.5f).placedObject);
         Assert.Contains("loose equipment Hunter (RapidShot) at (-28,-4.5)", Do("wait 0.1"));
+        Assert.Contains("loose equipment Hunter (RapidShot) colour grey at (-8.37,-11.37)", Do("drag -28 -4.5 -8 -11.5"));
 
         var vanguard = On(-12.25f, -16);
         Do("drag -12.25 -16 -28 4.5");
@@ -267,7 +269,7 @@ public class BoardTests : TestScene
         Assert.Contains(Engine.sceneObjects, g => g.GetComponent<iconManager>() is iconManager i && i.hoveredFrame.activeInHierarchy);
 
         var grid = Grid(-8.75f, 0);
-        Do("hover -8.75 0");
+        Assert.Contains("friendly (-8.75,0): empty colour yellow", Do("hover -8.75 0"));
         Assert.Equal(Color.yellow, grid.GetComponent<MeshRenderer>().material.color);
         Do("hover -8.75 3.5");
         Assert.Equal(grid.baseColor, grid.GetComponent<MeshRenderer>().material.color);

@@ -57,6 +57,7 @@ public class MenuTests : TestScene
         Assert.Contains("text cashText: 20", s);
         Assert.Contains("text populationIndicator: 0 / 4", s);
         Assert.Contains("text refreshPrice: $ 1", s);
+        Assert.Contains("backpack equipment MoonChaser", s);
         Assert.DoesNotContain("button startButton", Do("show"));
     }
 
@@ -232,10 +233,11 @@ public class MenuTests : TestScene
     public void J25_InBattleShopPanel()
     {
         Do("click startButton");
-        Do("click theShopButton");
+        Assert.Contains("panel theShop", Do("click theShopButton"));
         Assert.NotNull(GameObject.Find("theShop"));
         Do("click theShopButton");
         Assert.Null(GameObject.Find("theShop"));
+        Assert.DoesNotContain("panel theShop", Do("show"));
     }
 
     [Fact]
@@ -247,6 +249,19 @@ public class MenuTests : TestScene
         Do("hold left 40");
         Do("hold up 40");
         Assert.Contains("camera (-30,25)", Do("show"));
+    }
+
+    [Fact]
+    public void J26_CameraWheelZoomsClampedAndMiddleButtonPans()
+    {
+        Assert.Contains("camera (0,0) fov 58", Do("wheel 1"));
+        Assert.Contains("fov 60", Do("wheel -1"));
+        for (int i = 0; i < 20; i++) Do("wheel 1");
+        Assert.Equal(30, Camera.main.fieldOfView);
+        for (int i = 0; i < 40; i++) Do("wheel -1");
+        Assert.Equal(90, Camera.main.fieldOfView);
+        Do("mdrag 0 0 1 0");
+        Assert.True(Camera.main.transform.position.x < -1);
     }
 
     [Fact]
