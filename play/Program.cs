@@ -410,11 +410,12 @@ public static class Game
                 + ", " + live.Count(g => g.placedObject != null) + " occupied";
         foreach (var g in live)
         {
+            string tint = GridTint(g);
             if (g is shopGrid sg)
                 yield return "shop " + V(g.transform.position) + ": " + (sg.inSlotItem != null ? "runic " + sg.inSlotItem.runicID + " tier " + sg.inSlotItem.tier : "empty")
-                    + (sg.priceText != null ? " price " + sg.priceText.text : "") + GridTint(g);
-            else if (g.placedObject != null || g.mineType >= 0 || GridTint(g) != "")
-                yield return kind + " " + V(g.transform.position) + ": " + Placed(g.placedObject) + (g.mineType >= 0 ? " mine" + (g.mineType + 1) : "") + GridTint(g);
+                    + (sg.priceText != null ? " price " + sg.priceText.text : "") + tint;
+            else if (g.placedObject != null || g.mineType >= 0 || tint != "")
+                yield return kind + " " + V(g.transform.position) + ": " + Placed(g.placedObject) + (g.mineType >= 0 ? " mine" + (g.mineType + 1) : "") + tint;
         }
     }
 }
