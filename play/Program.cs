@@ -323,14 +323,14 @@ public static class Game
 
     static string Colour(Color c) =>
         c == Color.yellow ? "yellow" : c == Color.grey ? "grey" : c == Color.green ? "green" : c == Color.red ? "red" : c == Color.blue ? "blue" : c.ToString();
-    // the colour game code set on a grid or placed object, while it differs from its usual one
+    // the colour game code set on a grid or runic, while it differs from its usual one
     static string Tint(Color now, Color usual) => now != usual ? " colour " + Colour(now) : "";
 
     static string Placed(placeableObject po)
     {
         if (po == null) return "empty";
-        // basecolor is taken in Start: before it, nothing is known of the usual colour
-        return Described(po) + (po.basecolor == default(Color) ? "" : Tint(po.iconImage.GetComponent<SpriteRenderer>().color, po.basecolor));
+        // a runic's usual colour is the basecolor its Start takes
+        return Described(po) + (po is runic && po.basecolor != default(Color) ? Tint(po.iconImage.GetComponent<SpriteRenderer>().color, po.basecolor) : "");
     }
 
     static string Described(placeableObject po)

@@ -153,7 +153,7 @@ public class BoardTests : TestScene
         Assert.True(hunter == null);
         Assert.Null(Grid(-28, 4.5f).placedObject);
         Assert.Contains("loose equipment Hunter (RapidShot) at (-28,-4.5)", Do("wait 0.1"));
-        Assert.Contains("loose equipment Hunter (RapidShot) colour grey at (-8.37,-11.37)", Do("drag -28 -4.5 -8 -11.5"));
+        Assert.Contains("loose equipment Hunter (RapidShot) at (-8.37,-11.37)", Do("drag -28 -4.5 -8 -11.5"));
 
         var vanguard = On(-12.25f, -16);
         Do("drag -12.25 -16 -28 4.5");
