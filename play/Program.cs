@@ -322,7 +322,7 @@ public static class Game
     static string N(float f) => f.ToString("0.##", inv);
 
     static string Colour(Color c) =>
-        c == Color.yellow ? "yellow" : c == Color.grey ? "grey" : c == Color.green ? "green" : c == Color.red ? "red" : c == Color.blue ? "blue" : c.ToString();
+        c == Color.yellow ? "yellow" : c == Color.grey ? "grey" : c == Color.green ? "green" : c == Color.blue ? "blue" : c.ToString();
     // the colour game code set on a grid or runic, while it differs from its usual one
     static string Tint(Color now, Color usual) => now != usual ? " colour " + Colour(now) : "";
 
