@@ -116,7 +116,10 @@ public class MenuTests : TestScene
         player.soul = 100;
         player.mines[0] = 80;
         Do("click techTreeButton");
+        Do("rclick -16 0");
+        Do("rclick -10 4");
         string s = Do("rclick -16 0");
+        Assert.Single(Find<nodeDisplayManager>("nodeDisplay").extraPriceIndicators);
         Assert.Contains("text nodeName: Origin", s);
         Assert.Contains("text nodeLevel: L 0 / 5", s);
         Assert.Contains("button nodeUpgrade\n", s);
@@ -133,6 +136,9 @@ public class MenuTests : TestScene
         Assert.Contains("button nodeUpgrade (not interactable)", s);
         Assert.Contains("not interactable", Do("click nodeUpgrade"));
         Assert.Equal(1, origin.level);
+        Assert.Equal(40, player.soul);
+        // enough souls but too few mines: nothing is taken
+        Assert.False(player.purchase(10, new float[] { 0, 5, 0, 0, 0 }));
         Assert.Equal(40, player.soul);
     }
 
@@ -262,6 +268,12 @@ public class MenuTests : TestScene
         Assert.Equal(90, Camera.main.fieldOfView);
         Do("mdrag 0 0 1 0");
         Assert.True(Camera.main.transform.position.x < -1);
+    }
+
+    [Fact]
+    public void Start_ANumberTooLargeIsAMalformedCommand()
+    {
+        Assert.StartsWith("malformed command: seed 99999999999", Do("seed 99999999999"));
     }
 
     [Fact]

@@ -36,6 +36,7 @@ public class nodeDisplayManager : displayManager
         {
             Destroy(go.gameObject);
         }
+        extraPriceIndicators.Clear();
         
         selectedNode          = n;
         nodeName.text         = n.nodeName;

@@ -356,6 +356,13 @@ public class playerManager : MonoBehaviour
         }
         else
         {
+            for (int i = 0; i < this.mines.Length; i++)
+            {
+                if (this.mines[i] < mines[i])
+                {
+                    return false;
+                }
+            }
             this.soul -= soul;
             ui.updateSoulInfo(this.soul);
             for (int i = 0; i < this.mines.Length; i++)
@@ -873,7 +880,7 @@ public class playerManager : MonoBehaviour
                     onDeck.placedgrid.loseObject(onDeck);
                     Destroy(onDeck.gameObject);
                     ownedRunics.Remove(n);
-                    n.placedgrid.loseObject(onDeck);
+                    n.placedgrid.loseObject(n);
                     Destroy(n.gameObject);
 
 
