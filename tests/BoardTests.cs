@@ -44,6 +44,7 @@ public class BoardTests : TestScene
     public void J4_RefreshTheShop()
     {
         var before = gm.shopGrids.Cast<shopGrid>().Select(g => g.inSlotItem).ToList();
+        Color usual = ui.refreshPriceText.color;
         string o = Do("key d");
         Assert.Equal(19, player.cash);
         Assert.Equal(2, player.refreshCost);
@@ -58,6 +59,9 @@ public class BoardTests : TestScene
         Assert.True(before.SequenceEqual(gm.shopGrids.Cast<shopGrid>().Select(g => g.inSlotItem), ReferenceEqualityComparer.Instance));
         Assert.DoesNotContain("refreshPrice", o);
         Assert.Contains("text refreshPrice: $ 2", Do("show"));
+        Do("key d"); // again while the price still flashes red
+        Do("wait 2");
+        Assert.Equal(usual, ui.refreshPriceText.color);
     }
 
     [Fact]
@@ -142,6 +146,14 @@ public class BoardTests : TestScene
         Assert.Equal(1, player.currentPopulation);
         Assert.Contains("friendly (-8.75,7): runic Ranger 2*", o);
         Assert.Contains("text populationIndicator: 1 / 4", o);
+
+        // acquired by id: both 2* Rangers leave their grids, and the 3* takes the first free bench grid
+        player.acquireRunic("Ranger");
+        On(-8.75f, -16).star = 2;
+        player.starupAcquired = true;
+        player.acquireRunic("Ranger");
+        Assert.Null(Grid(-8.75f, 7).placedObject);
+        Assert.Equal(3, On(-8.75f, -16).star);
     }
 
     [Fact]
@@ -273,6 +285,14 @@ public class BoardTests : TestScene
         Assert.Equal(Color.yellow, grid.GetComponent<MeshRenderer>().material.color);
         Do("hover -8.75 3.5");
         Assert.Equal(grid.baseColor, grid.GetComponent<MeshRenderer>().material.color);
+
+        // equipment with no skill shows no tooltip, on the board or in the runic's panel
+        Do("key b");
+        Engine.sceneObjects.Select(g => g.GetComponent<equipmentItem>()).First(i => i != null).itemInfo.skillid = "";
+        Do("uidrag equipmentItem -15.75 7");
+        Do("hover -16.87 5.88");
+        Assert.False(On(-15.75f, 7).equipped1.hoveredFrame.gameObject.activeSelf);
+        Do("rclick -15.75 7");
     }
 
     // the crit factor comes from calcSpecialAttackFactor: three Assassins raise chance +25 and factor +50

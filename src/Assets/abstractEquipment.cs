@@ -58,7 +58,7 @@ public class abstractEquipment : placeableObject, visible
         }
         
         //initialize hover frame
-        if(hovered && !isdragging && !forceDragging) {
+        if(hovered && !isdragging && !forceDragging && appliedSkill != null) {
             hoveredFrame.gameObject.SetActive(true);
             if(hoveredFrameNeedsReset) {
                 initializeHoveredFrame();

@@ -95,7 +95,10 @@ public class iconManager : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
         hoveredFrame.transform.SetParent(transform, true);
         icon.sprite = e.equipmentSprite.sprite;
 
-        hoveredFrame.GetComponent<textDisplay>().updateDisplay(e.appliedSkill.skillName, e.appliedSkill.skillDescription);
+        if (e.appliedSkill != null)
+        {
+            hoveredFrame.GetComponent<textDisplay>().updateDisplay(e.appliedSkill.skillName, e.appliedSkill.skillDescription);
+        }
         hoveredFrame.SetActive(false);
         subtext.gameObject.SetActive(false);
     }

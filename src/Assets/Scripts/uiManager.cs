@@ -647,7 +647,10 @@ public class uiManager : MonoBehaviour
 
     public void flickerText(TextMeshProUGUI toFlicker, Color color)
     {
-        StartCoroutine(flickerRoutine(toFlicker, color, 5));
+        if (toFlicker.color != color)
+        {
+            StartCoroutine(flickerRoutine(toFlicker, color, 5));
+        }
     }
 
     public IEnumerator flickerRoutine(TextMeshProUGUI toFlicker, Color color, int times)
