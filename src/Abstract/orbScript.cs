@@ -161,6 +161,7 @@ public class DragGameCommand
                     usedItem=false;
                     //1.图片恢复原状
                     if(instance!=null)instance.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+                    if(instance!=null)instance.GetComponent<Image>().raycastTarget = true;
 
                     //2.销毁物件
                     if (dragGame != null) { //游戏对象

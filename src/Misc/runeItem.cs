@@ -49,12 +49,12 @@ public class runeItem : spoilItem
     public void selectOrUnselect()
     {
         if(selected){
-            print("selecting:"+this.runeData.runeSpoilID);
             selected = false;
-            ui.selectRuneData(this.runeData);
-        }else{
-            selected = true;
             ui.unselectRuneData(this.runeData);
+        }else{
+            print("selecting:"+this.runeData.runeSpoilID);
+            selected = true;
+            ui.selectRuneData(this.runeData);
         }
     }
 }

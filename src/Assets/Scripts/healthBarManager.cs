@@ -12,7 +12,7 @@ public class healthBarManager : MonoBehaviour
     public GameObject powersIndicator;
     public GameObject powersIndicateImage;
 
-    Color[] colorStacks = { Color.green, new Color(255, 0, 211, 128), new Color(0, 255, 14, 128), Color.yellow,new Color(255,.498f,0, 128) };
+    Color[] colorStacks = { Color.green, new Color(1, 0, 211/255f, 128/255f), new Color(0, 1, 14/255f, 128/255f), Color.yellow,new Color(1,.498f,0, 128/255f) };
     public List<GameObject> allPowerIndicateImages = new List<GameObject>();
 
     // Start is called before the first frame update

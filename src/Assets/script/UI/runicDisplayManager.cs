@@ -46,6 +46,7 @@ public class runicDisplayManager : displayManager
 
     public override void updateDisplay(runicData r)
     {
+        this.selectedRunic = null;
         this.icon.sprite = r.image;
         this.attack.text = r.baseAttack.ToString();
         this.armor.text = r.baseArmor.ToString();
@@ -67,7 +68,12 @@ public class runicDisplayManager : displayManager
         updateBars(r);
         if(r.inherentSkill != null)
         {
+            skillIconHolder.gameObject.SetActive(true);
             skillIconHolder.generateIcon(r.inherentSkill);
+        }
+        else
+        {
+            skillIconHolder.gameObject.SetActive(false);
         }
         if (r.equipped1 != null)
         {

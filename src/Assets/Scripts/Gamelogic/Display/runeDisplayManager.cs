@@ -58,6 +58,8 @@ public class runeDisplayManager : displayManager
     public void updateDisplay(runeData r)
     {
         selectedRuneData  = r;
+        selectedRune = null;
+        upgradeButton.interactable = false;
         runeSprite.sprite = r.getRuneSprite();
         runeSprite.color = r.getRuneColor();
         title.text        = ((description)runicsAtlas.spoilsTextAtlas[r.runeSpoilID]).name;
