@@ -64,7 +64,7 @@ public class gridMeshCreate : MonoBehaviour
 
     public void CreateGrid(int row, int column, bool isValid, GameObject g)
     {
-        gridPre.GetComponent<baseGrid>().isValidGrid = isValid;        
+        g.GetComponent<baseGrid>().isValidGrid = isValid;        
         GameObject obj = Instantiate<GameObject>(g, parentTran);
         baseGrid GridCache = obj.GetComponent<baseGrid>();
         float x = startPos.x + GridCache.gridWidght * row;
@@ -76,7 +76,7 @@ public class gridMeshCreate : MonoBehaviour
 
     public baseGrid CreateSpecialGrid(Vector3 place, bool isValid, GameObject g)
     {
-        gridPre.GetComponent<baseGrid>().isValidGrid = isValid;
+        g.GetComponent<baseGrid>().isValidGrid = isValid;
         GameObject obj = Instantiate<GameObject>(g, parentTran);
         baseGrid GridCache = obj.GetComponent<baseGrid>();
         obj.transform.position = place;        
@@ -139,9 +139,9 @@ public class gridMeshCreate : MonoBehaviour
 
         foreach (var grid in m_grids)
         {
-            if(grid.gameObject != null)
+            if(grid != null)
             {
-                Destroy(grid);
+                Destroy(grid.gameObject);
             }
         }
         System.Array.Clear(m_grids, 0, m_grids.Length);

@@ -52,7 +52,7 @@ public class runeData : visible{
         if(energy < 1000) {
             level = 0;
         }
-        level = (int) Mathf.Log(energy, playerManager.runeLevelBase) - 2;
+        else level = (int) Mathf.Log(energy, playerManager.runeLevelBase) - 2;
     }
 
     public GameObject getIcon(Vector3 targetPosition, Transform parent) {
