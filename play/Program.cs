@@ -90,6 +90,7 @@ public static class Game
         try { reply = Run(parts); }
         catch (FormatException) { reply = "malformed command: " + line.Trim(); }
         catch (IndexOutOfRangeException) { reply = "malformed command: " + line.Trim(); }
+        catch (OverflowException) { reply = "malformed command: " + line.Trim(); }
         if (reply != null) sb.AppendLine(reply);
         if (parts[0] != "show" && parts[0] != "quit" && !reply.StartsWith("malformed") && !reply.StartsWith("unknown"))
         {

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Excel
 {
-    public interface IExcelDataReader
+    public interface IExcelDataReader : IDisposable
     {
         DataSet AsDataSet();
     }
@@ -25,6 +25,8 @@ namespace Excel
         readonly ExcelDataReader.IExcelDataReader reader;
 
         internal OpenXmlReader(ExcelDataReader.IExcelDataReader reader) { this.reader = reader; }
+
+        public void Dispose() => reader.Dispose();
 
         // One DataTable per sheet, columns "Column0".."ColumnN-1" (object), every row the reader gives, blank cells DBNull.
         public DataSet AsDataSet()

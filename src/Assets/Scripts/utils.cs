@@ -66,8 +66,9 @@ public static class utils
     //the first sheet of Assets/Datas/<fileName>, header row skipped, blank cells left out
     public static List<List<string>> loadData(string fileName)
     {
-        FileStream excelStream = File.Open("Assets/Datas/" + fileName, FileMode.Open, FileAccess.Read);
-        DataSet ds = ExcelReaderFactory.CreateOpenXmlReader(excelStream).AsDataSet();
+        using FileStream excelStream = File.Open("Assets/Datas/" + fileName, FileMode.Open, FileAccess.Read);
+        using IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(excelStream);
+        DataSet ds = excelReader.AsDataSet();
         List<List<string>> allData = new List<List<string>>();
 
         int rs = ds.Tables[0].Columns.Count;
