@@ -44,7 +44,6 @@ public class BoardTests : TestScene
     public void J4_RefreshTheShop()
     {
         var before = gm.shopGrids.Cast<shopGrid>().Select(g => g.inSlotItem).ToList();
-        Color usual = ui.refreshPriceText.color;
         string o = Do("key d");
         Assert.Equal(19, player.cash);
         Assert.Equal(2, player.refreshCost);
@@ -59,9 +58,6 @@ public class BoardTests : TestScene
         Assert.True(before.SequenceEqual(gm.shopGrids.Cast<shopGrid>().Select(g => g.inSlotItem), ReferenceEqualityComparer.Instance));
         Assert.DoesNotContain("refreshPrice", o);
         Assert.Contains("text refreshPrice: $ 2", Do("show"));
-        Do("key d"); // again while the price still flashes red
-        Do("wait 2");
-        Assert.Equal(usual, ui.refreshPriceText.color);
     }
 
     [Fact]

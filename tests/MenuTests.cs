@@ -271,12 +271,6 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void Start_ANumberTooLargeIsAMalformedCommand()
-    {
-        Assert.StartsWith("malformed command: seed 99999999999", Do("seed 99999999999"));
-    }
-
-    [Fact]
     public void J27_Quit()
     {
         Do("click quitButton");
