@@ -129,4 +129,17 @@ public class BattleTests : TestScene
         Do("key i");
         Assert.DoesNotContain("text enemyName:", Do("show"));
     }
+
+    // a healer's bullet with no attack modifier heals its target
+    [Fact]
+    public void J15_HealBulletWithoutAttackModifierHeals()
+    {
+        Do("click startButton");
+        Buy("Oracle", "-8.75", "-16");
+        runic hunter = Owned("Hunter");
+        hunter.currentHealth = 10;
+        Owned("Oracle").attackAction(10, null, hunter.gameObject);
+        Do("wait 1");
+        Assert.True(hunter.currentHealth > 10);
+    }
 }

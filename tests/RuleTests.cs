@@ -46,6 +46,18 @@ public class RuleTests : TestScene
         Assert.Equal(1, player.soul);
     }
 
+    // a bullet with no attack modifier deals its damage
+    [Fact]
+    public void Bullet_WithoutAttackModifierHits()
+    {
+        Do("click startButton");
+        Enemy grunt = gm.enemiesList.Cast<Enemy>().First();
+        runic hunter = player.ownedRunics.Cast<runic>().First(r => r.runicID == "Hunter");
+        float damage = hunter.generateBullet(10, null, grunt.gameObject, false, new bulletEffect(Color.white, 8, null, bulletMoveType.instantArrive)).GetComponent<bullet>().damage;
+        Do("wait 0.1");
+        Assert.Equal(grunt.health - damage, grunt.currentHealth, 3);
+    }
+
     [Fact]
     public void Atlas_LoadsEveryTableAndResolvesSkillsAndKinds()
     {

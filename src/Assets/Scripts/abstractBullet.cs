@@ -59,7 +59,7 @@ public class abstractBullet : MonoBehaviour
         {
             damage = normalDamage;
         }
-        isCritical = Random.Range(0f, 100f) < modifier.specialAttackChance[0];
+        isCritical = modifier != null && Random.Range(0f, 100f) < modifier.specialAttackChance[0];
         if (isCritical)
         {
             normalDamage = damage;
@@ -70,7 +70,7 @@ public class abstractBullet : MonoBehaviour
     //append special effects to enemy.
     protected virtual void applyModifier(creature r)
     {
-        float knockbackAmt = modifier.specialAttackGrantee[5];
+        float knockbackAmt = modifier != null ? modifier.specialAttackGrantee[5] : 0;
         if (r is Enemy)
         {
             if (knockbackAmt > 0)

@@ -114,7 +114,7 @@ public class bullet : abstractBullet
             go.GetComponentInChildren<SpriteRenderer>().color = bulleteffect.trailColor;
             Destroy(go, 1f);
         }
-        if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier.explodeOnBurntTarget > 0 && e.hasPower("Burn")))
+        if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier != null && modifier.explodeOnBurntTarget > 0 && e.hasPower("Burn")))
         {
             explodeHitbox.GetComponent<damageHitBox>().originalTarget = e.gameObject;
             explodeHitbox.GetComponent<damageHitBox>().damage         = damage;
@@ -126,7 +126,7 @@ public class bullet : abstractBullet
         }
 
         bool bounceFlag = false;
-        if (modifier.bounceOnBurntTarget > 0 && e.hasPower("Burn"))
+        if (modifier != null && modifier.bounceOnBurntTarget > 0 && e.hasPower("Burn"))
         {
             modifier.bounceOnBurntTarget -= 1;
             bounceFlag                   = findBounceTarget();

@@ -91,7 +91,7 @@ public class healBullet : abstractBullet
     //heal other creatures
     public void hit(creature c)
     {
-        if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier.explodeOnBurntTarget > 0 && c.hasPower("Burn")))
+        if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier != null && modifier.explodeOnBurntTarget > 0 && c.hasPower("Burn")))
         {
             healingHitBox.GetComponent<healingHitBox>().originalTarget = onHit;
             healingHitBox.GetComponent<healingHitBox>().damage         = damage;

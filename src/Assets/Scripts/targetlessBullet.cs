@@ -41,7 +41,7 @@ public class targetlessBullet : abstractBullet
 
         if (e != null)
         {
-            if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier.explodeOnBurntTarget > 0 && e.hasPower("Burn")))
+            if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier != null && modifier.explodeOnBurntTarget > 0 && e.hasPower("Burn")))
             {
                 explodeHitbox.GetComponent<damageHitBox>().originalTarget = e.gameObject;
                 explodeHitbox.GetComponent<damageHitBox>().damage         = damage;
