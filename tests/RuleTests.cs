@@ -46,6 +46,20 @@ public class RuleTests : TestScene
         Assert.Equal(1, player.soul);
     }
 
+    // two bullets that kill one enemy in the same frame pay for one kill
+    [Fact]
+    public void Enemy_KilledByTwoBulletsInOneFrameDiesOnce()
+    {
+        Do("click startButton");
+        Enemy grunt = gm.enemiesList.Cast<Enemy>().First();
+        grunt.currentHealth = 1;
+        foreach (runic r in player.ownedRunics)
+            r.generateBullet(10, ScriptableObject.CreateInstance<attackmodifier>(), grunt.gameObject, false, new bulletEffect(Color.white, 8, null, bulletMoveType.instantArrive));
+        Do("wait 0.1");
+        Assert.Equal(1, player.score);
+        Assert.Equal(1, player.soul);
+    }
+
     // a bullet with no attack modifier deals its damage
     [Fact]
     public void Bullet_WithoutAttackModifierHits()

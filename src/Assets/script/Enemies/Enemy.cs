@@ -307,6 +307,10 @@ public class Enemy : MonoBehaviour, creature
 
     public void loseHealth(float health, runic source, bool ispercentage = false, bool isCritical = false)
     {
+        if (this.currentHealth <= 0)
+        {
+            return;
+        }
         if (!ispercentage)
         {
             this.currentHealth -= health;
