@@ -72,6 +72,18 @@ public class RuleTests : TestScene
         Assert.Equal(grunt.health - damage, grunt.currentHealth, 3);
     }
 
+    // a shot that misses flies off the field and is gone, whichever way it was fired
+    [Theory]
+    [InlineData(3.1416f)]
+    [InlineData(-1.5708f)]
+    public void TargetlessBullet_MissingIsGoneOffTheField(float angle)
+    {
+        Do("click startButton");
+        player.ownedRunics.Cast<runic>().First().targetlessAttack(1, 200, angle, null, false, new bulletEffect(Color.white, 200));
+        Do("wait 1");
+        Assert.DoesNotContain(Engine.sceneObjects, g => g.GetComponent<targetlessBullet>() != null);
+    }
+
     [Fact]
     public void Atlas_LoadsEveryTableAndResolvesSkillsAndKinds()
     {

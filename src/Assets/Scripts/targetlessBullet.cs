@@ -69,7 +69,7 @@ public class targetlessBullet : abstractBullet
     public override void move()
     {
         this.transform.Translate(speed * Time.deltaTime * Mathf.Cos(angle), speed * Time.deltaTime * Mathf.Sin(angle),0 );
-        if (transform.position.x > 100 || transform.position.y > 100)
+        if (Mathf.Abs(transform.position.x) > 100 || Mathf.Abs(transform.position.y) > 100)
         {
             Destroy(this.gameObject);
         }
