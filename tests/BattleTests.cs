@@ -130,6 +130,19 @@ public class BattleTests : TestScene
         Assert.DoesNotContain("text enemyName:", Do("show"));
     }
 
+    // each stat takes its own multiplier
+    [Fact]
+    public void J15_RunicStatsTakeTheirOwnMultipliers()
+    {
+        Do("click startButton");
+        runic v = Owned("Vanguard");
+        float attack = v.attack, speed = v.attackSpeed, health = v.health, armor = v.armor;
+        v.attackMult = 2;
+        v.attackSpeedMult = v.healthMult = v.armorMult = 4;
+        v.resetBaseStats();
+        Assert.Equal(new[] { 2 * attack, 4 * speed, 4 * health, 4 * armor }, new[] { v.attack, v.attackSpeed, v.health, v.armor });
+    }
+
     // a healer's bullet with no attack modifier heals its target
     [Fact]
     public void J15_HealBulletWithoutAttackModifierHeals()

@@ -490,7 +490,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
         baseBonus = playermanager.calcAttackSpeedBonus(baseBonus, this.runicKinds);
         
 
-        float mult = this.attackMult;
+        float mult = this.attackSpeedMult;
         mult = playermanager.calcAttackSpeedMult(mult, this.runicKinds);
         if(placedgrid != null){
             mult = placedgrid.calcAttackSpeedMult(mult);
@@ -523,7 +523,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
         baseBonus = playermanager.calcHealthBonus(baseBonus, this.runicKinds);
 
-        float mult = this.attackMult;
+        float mult = this.healthMult;
         mult = playermanager.calcHealthMult(mult, this.runicKinds);
         if(placedgrid != null){
             mult = placedgrid.calcHealthMult(mult);
@@ -562,7 +562,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
         
 
-        float mult = this.attackMult;
+        float mult = this.armorMult;
         mult = playermanager.calcArmorMult(mult, this.runicKinds);
         if(placedgrid != null){
             mult = placedgrid.calcArmorMult(mult);
