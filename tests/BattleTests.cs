@@ -155,4 +155,18 @@ public class BattleTests : TestScene
         Do("wait 1");
         Assert.True(hunter.currentHealth > 10);
     }
+
+    // a runic whose skill prefab is missing is placed, fights and takes an item
+    [Fact]
+    public void J15_RunicWithoutSkillPlacesFightsAndEquips()
+    {
+        Resources.Register("skillsPrefab/RapidShot", null);
+        Do("click startButton");
+        Do("drag -15.75 -16 -1.75 0");
+        Do("wait 20");
+        Assert.True(player.score > 0);
+        Do("key b");
+        Do("uidrag equipmentItem -1.75 0");
+        Assert.NotNull(Owned("Hunter").equipped1);
+    }
 }

@@ -742,7 +742,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             }
             if (effect == null)
             {
-                effect = inherentSkill.getBulletEffect();
+                effect = inherentSkill != null ? inherentSkill.getBulletEffect() : new bulletEffect(Color.white);
             }
 
             if(tar == null)
@@ -761,7 +761,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             }
             if (effect == null)
             {
-                effect = inherentSkill.getBulletEffect();
+                effect = inherentSkill != null ? inherentSkill.getBulletEffect() : new bulletEffect(Color.white);
             }
             if (tar == null)
             {
@@ -1490,7 +1490,10 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
     public override void applyGridAffects(int magnitude)
     {
-        inherentSkill.applyGridEffects(magnitude);
+        if (inherentSkill != null)
+        {
+            inherentSkill.applyGridEffects(magnitude);
+        }
         if (this.equipped1 != null && this.equipped1.appliedSkill != null)
         {
             this.equipped1.appliedSkill.applyGridEffects(magnitude);
