@@ -169,4 +169,16 @@ public class BattleTests : TestScene
         Do("uidrag equipmentItem -1.75 0");
         Assert.NotNull(Owned("Hunter").equipped1);
     }
+
+    // a power that runs out leaves no removal behind
+    [Fact]
+    public void J15_ExpiredPowerIsRemovedOnce()
+    {
+        Do("click startButton");
+        runic hunter = Owned("Hunter");
+        hunter.applyPower(ScriptableObject.CreateInstance<regen>());
+        Do("wait 2");
+        Assert.Empty(hunter.powers);
+        Assert.Empty(hunter.powersToRemove);
+    }
 }

@@ -1271,6 +1271,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             this.powers.Remove(toRemove);
             Destroy(toRemove);
         }
+        this.powersToRemove.Clear();
     }
 
     public void generateAnimatedText(string prefix, string content, string postfix, Color color, float stayTime)

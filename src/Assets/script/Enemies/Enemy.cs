@@ -691,6 +691,7 @@ public class Enemy : MonoBehaviour, creature
             this.powers.Remove(p);
             Destroy(p);
         }
+        this.powersToRemove.Clear();
 
         if (this.maintainedHealthBar == null)
         {
