@@ -181,4 +181,17 @@ public class BattleTests : TestScene
         Assert.Empty(hunter.powers);
         Assert.Empty(hunter.powersToRemove);
     }
+
+    // Shell: below half health a 2* Vanguard takes less than a 1* one
+    [Fact]
+    public void J15_ShellReducesMoreAtHigherStars()
+    {
+        Do("click startButton");
+        Buy("Vanguard", "-8.75", "-16");
+        Buy("Vanguard", "-5.25", "-16");
+        runic v = Owned("Vanguard");
+        Assert.Equal(2, v.star);
+        v.currentHealth = 1;
+        Assert.Equal(40, v.inherentSkill.calculateDamageTaken(100), 3);
+    }
 }

@@ -5,7 +5,7 @@ public class Shell : skill
     // Start is called before the first frame update
     void Start()
     {
-        xAmount = new float[] { 50, 60, 70, 80 };
+        xAmount = new float[] { 50, 40, 30, 20 };
 
         base.Start();
     }
