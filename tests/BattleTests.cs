@@ -194,4 +194,13 @@ public class BattleTests : TestScene
         v.currentHealth = 1;
         Assert.Equal(40, v.inherentSkill.calculateDamageTaken(100), 3);
     }
+
+    // a runic whose skill has no text comes with the skill named by its ID
+    [Fact]
+    public void J15_SkillWithoutTextKeepsItsIDAsName()
+    {
+        runicsAtlas.skillsTextAtlas.Remove("RapidShot");
+        Do("click startButton");
+        Assert.Equal("RapidShot", Owned("Hunter").inherentSkill.skillName);
+    }
 }

@@ -151,7 +151,9 @@ public class skill : MonoBehaviour, visible
             {
                 specialAttackGrantee = new float[] {specialAttackGrantee[0],specialAttackGrantee[1],specialAttackGrantee[2]!=0?specialAttackGrantee[2]+ level-1:0,specialAttackGrantee[3]!=0? specialAttackGrantee[3]+level-1:0,specialAttackGrantee[4],specialAttackGrantee[5]};
             }
-            parseDescription();
+            if (runicsAtlas.skillsTextAtlas.ContainsKey(skillID)) {
+                parseDescription();
+            }
         }
     }
     public GameObject getIcon(Vector3 targetPosition, Transform parent)
