@@ -136,9 +136,9 @@ public class skill : MonoBehaviour, visible
     {
         if (level > 4)
         {
-            this.level = 4;
+            level = 4;
         }
-        else if (level <= 0)
+        if (level <= 0)
         {
             this.level = 1;
         }
