@@ -658,9 +658,14 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
         if (this.attacked < Time.time)
         {
-            if (attackAction(this.attack, getAttackModifier()))
+            attackmodifier modifier = getAttackModifier();
+            if (attackAction(this.attack, modifier))
             {
                 attacked = Time.time + 1 / this.attackSpeed;
+            }
+            else
+            {
+                Destroy(modifier);
             }
         }
     }
