@@ -34,7 +34,7 @@ public class absorb : power
         } else{
             amount = owner.getMaxHealth() *0.1f;
             stacks--;
-            if(stacks < 0) {
+            if(stacks <= 0) {
                 removePower();
             }
                 return amount;

@@ -26,7 +26,7 @@ public class blinded : power
 
     public override float calculateDamageDealt(float amount) {
         stacks--;
-        if(stacks < 0) {
+        if(stacks <= 0) {
             removePower();
         }
         return 1;
