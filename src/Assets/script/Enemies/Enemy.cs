@@ -482,9 +482,9 @@ public class Enemy : MonoBehaviour, creature
         {
             for (int i = 0; i < isSplitable; i++)
             {
-                toSplit.GetComponent<Enemy>().attack = attack;
+                toSplit.GetComponent<Enemy>().attack = attack / enemydata.attackMult;
                 toSplit.GetComponent<Enemy>().health = health / enemydata.healthMult;
-                toSplit.GetComponent<Enemy>().givenCash = givenCash;
+                toSplit.GetComponent<Enemy>().givenCash = givenCash / enemydata.givenCashMult;
                 Instantiate(toSplit, this.transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), UnityEngine.Random.Range(-2f, 2f), 0), Quaternion.identity);
             }
         }
