@@ -32,6 +32,7 @@ public class enemyBullet : abstractBullet
             dir = Vector3.MoveTowards(transform.position, backupDestination, speed * Time.deltaTime);
         }
         dir.z = -0.3f;
+        backupDestination.z = -0.3f;
         transform.position = dir;
         if(transform.position.x > 100 || transform.position.y > 100 || (target == null && transform.position == backupDestination)) {
             Destroy(gameObject);

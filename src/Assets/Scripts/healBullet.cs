@@ -52,6 +52,7 @@ public class healBullet : abstractBullet
         }
 
         dir.z                = -0.3f;
+        backupDestination.z  = -0.3f;
         this.transform.position = dir;
         if (transform.position.x > 100 || transform.position.y > 100 || (target == null && transform.position == backupDestination))
         {
