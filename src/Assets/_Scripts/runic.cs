@@ -149,7 +149,10 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
     public IEnumerator loseHealthAfter(float health, float seconds, runic source = null)
     {
         yield return new WaitForSeconds(seconds);
-        loseHealth(health, null);
+        if (!isdead)
+        {
+            loseHealth(health, source);
+        }
     }
 
 
