@@ -620,6 +620,9 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
         if(inherentSkill != null){
             specialAttackGrantee = (float[])inherentSkill.getAttackGranteeBonus().Clone();
         }
+        else{
+            specialAttackGrantee = new float[6];
+        }
         if (this.equipped1 != null && this.equipped1.appliedSkill != null)
         {
             float [] temp = this.equipped1.appliedSkill.getAttackGranteeBonus();
