@@ -129,4 +129,78 @@ public class BattleTests : TestScene
         Do("key i");
         Assert.DoesNotContain("text enemyName:", Do("show"));
     }
+
+    // each stat takes its own multiplier
+    [Fact]
+    public void J15_RunicStatsTakeTheirOwnMultipliers()
+    {
+        Do("click startButton");
+        runic v = Owned("Vanguard");
+        float attack = v.attack, speed = v.attackSpeed, health = v.health, armor = v.armor;
+        v.attackMult = 2;
+        v.attackSpeedMult = v.healthMult = v.armorMult = 4;
+        v.resetBaseStats();
+        Assert.Equal(new[] { 2 * attack, 4 * speed, 4 * health, 4 * armor }, new[] { v.attack, v.attackSpeed, v.health, v.armor });
+    }
+
+    // a healer's bullet with no attack modifier heals its target
+    [Fact]
+    public void J15_HealBulletWithoutAttackModifierHeals()
+    {
+        Do("click startButton");
+        Buy("Oracle", "-8.75", "-16");
+        runic hunter = Owned("Hunter");
+        hunter.currentHealth = 10;
+        Owned("Oracle").attackAction(10, null, hunter.gameObject);
+        Do("wait 1");
+        Assert.True(hunter.currentHealth > 10);
+    }
+
+    // a runic whose skill prefab is missing is placed, fights and takes an item
+    [Fact]
+    public void J15_RunicWithoutSkillPlacesFightsAndEquips()
+    {
+        Resources.Register("skillsPrefab/RapidShot", null);
+        Do("click startButton");
+        Do("drag -15.75 -16 -1.75 0");
+        Do("wait 20");
+        Assert.True(player.score > 0);
+        Do("key b");
+        Do("uidrag equipmentItem -1.75 0");
+        Assert.NotNull(Owned("Hunter").equipped1);
+    }
+
+    // a power that runs out leaves no removal behind
+    [Fact]
+    public void J15_ExpiredPowerIsRemovedOnce()
+    {
+        Do("click startButton");
+        runic hunter = Owned("Hunter");
+        hunter.applyPower(ScriptableObject.CreateInstance<regen>());
+        Do("wait 2");
+        Assert.Empty(hunter.powers);
+        Assert.Empty(hunter.powersToRemove);
+    }
+
+    // Shell: below half health a 2* Vanguard takes less than a 1* one
+    [Fact]
+    public void J15_ShellReducesMoreAtHigherStars()
+    {
+        Do("click startButton");
+        Buy("Vanguard", "-8.75", "-16");
+        Buy("Vanguard", "-5.25", "-16");
+        runic v = Owned("Vanguard");
+        Assert.Equal(2, v.star);
+        v.currentHealth = 1;
+        Assert.Equal(40, v.inherentSkill.calculateDamageTaken(100), 3);
+    }
+
+    // a runic whose skill has no text comes with the skill named by its ID
+    [Fact]
+    public void J15_SkillWithoutTextKeepsItsIDAsName()
+    {
+        runicsAtlas.skillsTextAtlas.Remove("RapidShot");
+        Do("click startButton");
+        Assert.Equal("RapidShot", Owned("Hunter").inherentSkill.skillName);
+    }
 }

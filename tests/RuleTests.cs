@@ -46,6 +46,44 @@ public class RuleTests : TestScene
         Assert.Equal(1, player.soul);
     }
 
+    // two bullets that kill one enemy in the same frame pay for one kill
+    [Fact]
+    public void Enemy_KilledByTwoBulletsInOneFrameDiesOnce()
+    {
+        Do("click startButton");
+        Enemy grunt = gm.enemiesList.Cast<Enemy>().First();
+        grunt.currentHealth = 1;
+        foreach (runic r in player.ownedRunics)
+            r.generateBullet(10, ScriptableObject.CreateInstance<attackmodifier>(), grunt.gameObject, false, new bulletEffect(Color.white, 8, null, bulletMoveType.instantArrive));
+        Do("wait 0.1");
+        Assert.Equal(1, player.score);
+        Assert.Equal(1, player.soul);
+    }
+
+    // a bullet with no attack modifier deals its damage
+    [Fact]
+    public void Bullet_WithoutAttackModifierHits()
+    {
+        Do("click startButton");
+        Enemy grunt = gm.enemiesList.Cast<Enemy>().First();
+        runic hunter = player.ownedRunics.Cast<runic>().First(r => r.runicID == "Hunter");
+        float damage = hunter.generateBullet(10, null, grunt.gameObject, false, new bulletEffect(Color.white, 8, null, bulletMoveType.instantArrive)).GetComponent<bullet>().damage;
+        Do("wait 0.1");
+        Assert.Equal(grunt.health - damage, grunt.currentHealth, 3);
+    }
+
+    // a shot that misses flies off the field and is gone, whichever way it was fired
+    [Theory]
+    [InlineData(3.1416f)]
+    [InlineData(-1.5708f)]
+    public void TargetlessBullet_MissingIsGoneOffTheField(float angle)
+    {
+        Do("click startButton");
+        player.ownedRunics.Cast<runic>().First().targetlessAttack(1, 200, angle, null, false, new bulletEffect(Color.white, 200));
+        Do("wait 1");
+        Assert.DoesNotContain(Engine.sceneObjects, g => g.GetComponent<targetlessBullet>() != null);
+    }
+
     [Fact]
     public void Atlas_LoadsEveryTableAndResolvesSkillsAndKinds()
     {

@@ -52,6 +52,7 @@ public class healBullet : abstractBullet
         }
 
         dir.z                = -0.3f;
+        backupDestination.z  = -0.3f;
         this.transform.position = dir;
         if (transform.position.x > 100 || transform.position.y > 100 || (target == null && transform.position == backupDestination))
         {
@@ -91,7 +92,7 @@ public class healBullet : abstractBullet
     //heal other creatures
     public void hit(creature c)
     {
-        if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier.explodeOnBurntTarget > 0 && c.hasPower("Burn")))
+        if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier != null && modifier.explodeOnBurntTarget > 0 && c.hasPower("Burn")))
         {
             healingHitBox.GetComponent<healingHitBox>().originalTarget = onHit;
             healingHitBox.GetComponent<healingHitBox>().damage         = damage;

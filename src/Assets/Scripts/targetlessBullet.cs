@@ -41,7 +41,7 @@ public class targetlessBullet : abstractBullet
 
         if (e != null)
         {
-            if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier.explodeOnBurntTarget > 0 && e.hasPower("Burn")))
+            if ((modifier != null && modifier.specialAttackGrantee[4] > 0) || (modifier != null && modifier.explodeOnBurntTarget > 0 && e.hasPower("Burn")))
             {
                 explodeHitbox.GetComponent<damageHitBox>().originalTarget = e.gameObject;
                 explodeHitbox.GetComponent<damageHitBox>().damage         = damage;
@@ -69,7 +69,7 @@ public class targetlessBullet : abstractBullet
     public override void move()
     {
         this.transform.Translate(speed * Time.deltaTime * Mathf.Cos(angle), speed * Time.deltaTime * Mathf.Sin(angle),0 );
-        if (transform.position.x > 100 || transform.position.y > 100)
+        if (Mathf.Abs(transform.position.x) > 100 || Mathf.Abs(transform.position.y) > 100)
         {
             Destroy(this.gameObject);
         }

@@ -149,7 +149,10 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
     public IEnumerator loseHealthAfter(float health, float seconds, runic source = null)
     {
         yield return new WaitForSeconds(seconds);
-        loseHealth(health, null);
+        if (!isdead)
+        {
+            loseHealth(health, source);
+        }
     }
 
 
@@ -490,7 +493,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
         baseBonus = playermanager.calcAttackSpeedBonus(baseBonus, this.runicKinds);
         
 
-        float mult = this.attackMult;
+        float mult = this.attackSpeedMult;
         mult = playermanager.calcAttackSpeedMult(mult, this.runicKinds);
         if(placedgrid != null){
             mult = placedgrid.calcAttackSpeedMult(mult);
@@ -523,7 +526,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
         baseBonus = playermanager.calcHealthBonus(baseBonus, this.runicKinds);
 
-        float mult = this.attackMult;
+        float mult = this.healthMult;
         mult = playermanager.calcHealthMult(mult, this.runicKinds);
         if(placedgrid != null){
             mult = placedgrid.calcHealthMult(mult);
@@ -562,7 +565,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
         
 
-        float mult = this.attackMult;
+        float mult = this.armorMult;
         mult = playermanager.calcArmorMult(mult, this.runicKinds);
         if(placedgrid != null){
             mult = placedgrid.calcArmorMult(mult);
@@ -617,6 +620,9 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
         if(inherentSkill != null){
             specialAttackGrantee = (float[])inherentSkill.getAttackGranteeBonus().Clone();
         }
+        else{
+            specialAttackGrantee = new float[6];
+        }
         if (this.equipped1 != null && this.equipped1.appliedSkill != null)
         {
             float [] temp = this.equipped1.appliedSkill.getAttackGranteeBonus();
@@ -658,9 +664,14 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
         if (this.attacked < Time.time)
         {
-            if (attackAction(this.attack, getAttackModifier()))
+            attackmodifier modifier = getAttackModifier();
+            if (attackAction(this.attack, modifier))
             {
                 attacked = Time.time + 1 / this.attackSpeed;
+            }
+            else
+            {
+                Destroy(modifier);
             }
         }
     }
@@ -742,7 +753,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             }
             if (effect == null)
             {
-                effect = inherentSkill.getBulletEffect();
+                effect = inherentSkill != null ? inherentSkill.getBulletEffect() : new bulletEffect(Color.white);
             }
 
             if(tar == null)
@@ -761,7 +772,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             }
             if (effect == null)
             {
-                effect = inherentSkill.getBulletEffect();
+                effect = inherentSkill != null ? inherentSkill.getBulletEffect() : new bulletEffect(Color.white);
             }
             if (tar == null)
             {
@@ -1271,6 +1282,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             this.powers.Remove(toRemove);
             Destroy(toRemove);
         }
+        this.powersToRemove.Clear();
     }
 
     public void generateAnimatedText(string prefix, string content, string postfix, Color color, float stayTime)
@@ -1490,7 +1502,10 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
     public override void applyGridAffects(int magnitude)
     {
-        inherentSkill.applyGridEffects(magnitude);
+        if (inherentSkill != null)
+        {
+            inherentSkill.applyGridEffects(magnitude);
+        }
         if (this.equipped1 != null && this.equipped1.appliedSkill != null)
         {
             this.equipped1.appliedSkill.applyGridEffects(magnitude);

@@ -307,6 +307,10 @@ public class Enemy : MonoBehaviour, creature
 
     public void loseHealth(float health, runic source, bool ispercentage = false, bool isCritical = false)
     {
+        if (this.currentHealth <= 0)
+        {
+            return;
+        }
         if (!ispercentage)
         {
             this.currentHealth -= health;
@@ -478,9 +482,9 @@ public class Enemy : MonoBehaviour, creature
         {
             for (int i = 0; i < isSplitable; i++)
             {
-                toSplit.GetComponent<Enemy>().attack = attack;
+                toSplit.GetComponent<Enemy>().attack = attack / enemydata.attackMult;
                 toSplit.GetComponent<Enemy>().health = health / enemydata.healthMult;
-                toSplit.GetComponent<Enemy>().givenCash = givenCash;
+                toSplit.GetComponent<Enemy>().givenCash = givenCash / enemydata.givenCashMult;
                 Instantiate(toSplit, this.transform.position + new Vector3(UnityEngine.Random.Range(-2f, 2f), UnityEngine.Random.Range(-2f, 2f), 0), Quaternion.identity);
             }
         }
@@ -687,6 +691,7 @@ public class Enemy : MonoBehaviour, creature
             this.powers.Remove(p);
             Destroy(p);
         }
+        this.powersToRemove.Clear();
 
         if (this.maintainedHealthBar == null)
         {
