@@ -324,15 +324,15 @@ public class abstractNode : MonoBehaviour
 
     public virtual void selectOrUnselect()
     {
-        bool tmp = selected;
-        foreach (abstractNode AR in techtreemanager.allNodes)
+        bool preSelected = selected;
+        foreach (abstractNode node in techtreemanager.allNodes)
         {
-            if (AR.selected)
+            if (node.selected)
             {
-                AR.unselect();
+                node.unselect();
             }
         }
-        if (tmp)
+        if (preSelected)
         {
             unselect();
         }
@@ -645,10 +645,10 @@ public class explore : abstractNode
         base.increaseLevel();
         buffAmount += 0.05f;
     }
-    public override float[] calcStatsMult(float[] bonusStats)
+    public override float[] calcStatsMult(float[] statsMult)
     {
-        bonusStats[0] += buffAmount;
-        return bonusStats;
+        statsMult[0] += buffAmount;
+        return statsMult;
     }
 }
 
@@ -939,10 +939,10 @@ public class growth : abstractNode
         base.increaseLevel();
         buffAmount += 0.04f;
     }
-    public override float[] calcStatsMult(float[] bonusStats)
+    public override float[] calcStatsMult(float[] statsMult)
     {
-        bonusStats[2] += buffAmount;
-        return bonusStats;
+        statsMult[2] += buffAmount;
+        return statsMult;
     }
 }
 

@@ -63,8 +63,7 @@ public class abstractKind : ScriptableObject, visible, System.IComparable<abstra
     }
 
     public abstractKind makecopy(){
-        abstractKind material = utils.DeepCopy<abstractKind>(this);
-        return material;
+        return utils.DeepCopy<abstractKind>(this);
     }
 
     //治疗词条
@@ -85,8 +84,8 @@ public class abstractKind : ScriptableObject, visible, System.IComparable<abstra
         return specialAttackChance;
     }
 
-    public virtual float[] calcSpecialAttackFactor(float[] calcSpecialAttackFactor){
-        return calcSpecialAttackFactor;
+    public virtual float[] calcSpecialAttackFactor(float[] specialAttackFactor){
+        return specialAttackFactor;
     }
 
     public void calculateKindLevel(){

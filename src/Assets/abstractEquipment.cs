@@ -81,8 +81,8 @@ public class abstractEquipment : placeableObject, visible
 
     public void shiftHoveredFrame() {
         Vector3 center = Input.mousePosition;
-        RectTransform innerRect = (RectTransform) hoveredFrame.transform.GetComponent<RectTransform>();
-        RectTransform outerRect = (RectTransform) transform.GetComponent<RectTransform>();
+        RectTransform innerRect = hoveredFrame.transform.GetComponent<RectTransform>();
+        RectTransform outerRect = transform.GetComponent<RectTransform>();
 
         if(center.x > (Screen.width/2)) {
             hoveredFrame.transform.DOLocalMoveX(-6f, 0f).SetUpdate(true);
@@ -174,7 +174,7 @@ public class abstractEquipment : placeableObject, visible
         if(equippedToRunic) {
             return;
         }
-        Vector3 temp = utils.mouse2World(theCamera, Input.mousePosition);
+        Vector3 mousePosInWorld = utils.mouse2World(theCamera, Input.mousePosition);
         if(inShopOrLibrary) {
             return;
         }
@@ -186,7 +186,7 @@ public class abstractEquipment : placeableObject, visible
             for(int i = 0; i < gamemanager.friendlyGrids.GetLength(0); i ++) {
                 for(int j = 0; j < gamemanager.friendlyGrids.GetLength(1); j ++) {
                     float tempdist = gamemanager.friendlyGrids[i, j].distanceFrom(transform.position);
-                    if(tempdist < minDist && gamemanager.friendlyGrids[i, j].placedObject != null && gamemanager.friendlyGrids[i, j].isOnGrid(temp)) {
+                    if(tempdist < minDist && gamemanager.friendlyGrids[i, j].placedObject != null && gamemanager.friendlyGrids[i, j].isOnGrid(mousePosInWorld)) {
                         minDist = tempdist;
                         target = gamemanager.friendlyGrids[i, j];
                     }
@@ -198,7 +198,7 @@ public class abstractEquipment : placeableObject, visible
             for(int i = 0; i < gamemanager.specGrids.GetLength(0); i ++) {
                 for(int j = 0; j < gamemanager.specGrids.GetLength(1); j ++) {
                     float tempdist = gamemanager.specGrids[i, j].distanceFrom(transform.position);
-                    if(tempdist < minDist && gamemanager.specGrids[i, j].placedObject != null && gamemanager.specGrids[i, j].isOnGrid(temp)) {
+                    if(tempdist < minDist && gamemanager.specGrids[i, j].placedObject != null && gamemanager.specGrids[i, j].isOnGrid(mousePosInWorld)) {
                         minDist = tempdist;
                         target = gamemanager.specGrids[i, j];
                     }

@@ -54,8 +54,7 @@ public class cameraManager : MonoBehaviour
 
         if (isDragging)
         {
-            Vector3 oriPos = Input.mousePosition;
-            Vector3 diff = oriPos - mousePos;
+            Vector3 diff = Input.mousePosition - mousePos;
             translation += diff * 1 * 0.01f * dragspeed * -1;
             mousePos = Input.mousePosition;
         }
@@ -63,8 +62,8 @@ public class cameraManager : MonoBehaviour
         translation.z = 0;
         transform.Translate(translation, Space.Self);
         
-        float num = Input.GetAxis("Mouse ScrollWheel");
-        if (num < 0 && c.fieldOfView <= maxView)
+        float scroll = Input.GetAxis("Mouse ScrollWheel");
+        if (scroll < 0 && c.fieldOfView <= maxView)
         {
             c.fieldOfView += 10 * slideSpeed * 0.01f;
             if (c.fieldOfView >= maxView)
@@ -74,7 +73,7 @@ public class cameraManager : MonoBehaviour
         }
         else
         {
-            if (num > 0 && c.fieldOfView >= minView)
+            if (scroll > 0 && c.fieldOfView >= minView)
             {
                 c.fieldOfView -= 10 * slideSpeed * 0.01f;
                 if (c.fieldOfView <= minView)

@@ -75,8 +75,7 @@ public class placeableObject : MonoBehaviour
 
             }
             Vector3 newPos = oriScreenPos + delta;
-            Vector3 WordNP = theCamera.ScreenToWorldPoint(newPos);
-            gameObject.transform.position = WordNP;
+            gameObject.transform.position = theCamera.ScreenToWorldPoint(newPos);
 
         }
 
@@ -138,13 +137,13 @@ public class placeableObject : MonoBehaviour
         mousePos = Input.mousePosition;
         oriScreenPos = theCamera.WorldToScreenPoint(new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, draggingAltitude));
 
-        bool breakFlag = true;
+        bool released = true;
 
         if (placedgrid != null)
         {
-            breakFlag = placedgrid.loseObject(this);
+            released = placedgrid.loseObject(this);
         }
-        if (!breakFlag)
+        if (!released)
         {
             return;
         }

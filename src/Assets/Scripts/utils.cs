@@ -71,13 +71,13 @@ public static class utils
         DataSet ds = excelReader.AsDataSet();
         List<List<string>> allData = new List<List<string>>();
 
-        int rs = ds.Tables[0].Columns.Count;
+        int columns = ds.Tables[0].Columns.Count;
         int end = ds.Tables[0].Rows.Count;
         for (int row = 1; row < end; row++)
         {
             string sv = null;
             allData.Add(new List<string>());
-            for (int i = 0; i < rs; i++)
+            for (int i = 0; i < columns; i++)
             {
                 sv = ds.Tables[0].Rows[row][i].ToString();
                 if (sv == "") continue;

@@ -349,9 +349,9 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
         float shortest = 100000;
         baseGrid closest = null;
         baseGrid[,] friendlyGrid = gamemanager.friendlyGrids;
-        bool cobac1 = this.playermanager.hasSparePopulation();
-        bool cobac2 = this.forceShift && !this.leftGridValidity && cobac1;
-        bool cobac3 = this.forceShift && this.leftGridValidity && this.playermanager.hasSpareSpec();
+        bool hasSparePopulation = this.playermanager.hasSparePopulation();
+        bool shiftToFriendly = this.forceShift && !this.leftGridValidity && hasSparePopulation;
+        bool shiftToSpec = this.forceShift && this.leftGridValidity && this.playermanager.hasSpareSpec();
         //friendly grid
         if (friendlyGrid != null)
         {
@@ -360,14 +360,14 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
                 for (int j = 0; j < friendlyGrid.GetLength(1); j++)
                 {
                     float distance = friendlyGrid[i, j].distanceFrom(this.transform.position);
-                    if ((cobac2) && friendlyGrid[i, j].placedObject == null)
+                    if ((shiftToFriendly) && friendlyGrid[i, j].placedObject == null)
                     {
                         shortest = distance;
                         closest = friendlyGrid[i, j];
                         continue;
                     }
 
-                    if (distance < shortest && ((friendlyGrid[i, j].placedObject == null && cobac1) || (this.dragged && friendlyGrid[i, j].isOnGrid(mouseWorldPos) && (cobac1 || friendlyGrid[i, j].placedObject != null))))
+                    if (distance < shortest && ((friendlyGrid[i, j].placedObject == null && hasSparePopulation) || (this.dragged && friendlyGrid[i, j].isOnGrid(mouseWorldPos) && (hasSparePopulation || friendlyGrid[i, j].placedObject != null))))
                     {
                         shortest = distance;
                         closest = friendlyGrid[i, j];
@@ -380,14 +380,14 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
         baseGrid[,] specGrid = gamemanager.specGrids;
         if (specGrid != null)
         {
-            if ((!cobac2) || closest == null)
+            if ((!shiftToFriendly) || closest == null)
             {
                 for (int i = 0; i < specGrid.GetLength(0); i++)
                 {
                     for (int j = 0; j < specGrid.GetLength(1); j++)
                     {
                         float distance = specGrid[i, j].distanceFrom(this.transform.position);
-                        if ((cobac3) && specGrid[i, j].placedObject == null)
+                        if ((shiftToSpec) && specGrid[i, j].placedObject == null)
                         {
                             shortest = distance;
                             closest = specGrid[i, j];
@@ -405,9 +405,9 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
         //specialGrid
         List<baseGrid> specialGrid = gamemanager.specialGrids;
-        if (specialGrid != null && !cobac2)
+        if (specialGrid != null && !shiftToFriendly)
         {
-            if ((!cobac3) || closest == null)
+            if ((!shiftToSpec) || closest == null)
             {
                 for (int i = 0; i < specialGrid.Count; i++)
                 {
@@ -514,7 +514,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
     public void resetMaxHealth()
     {
         float baseBonus = 0;
-        float ratio1 = this.currentHealth / this.health;
+        float healthRatio = this.currentHealth / this.health;
         if (inherentSkill != null)
         {
             baseBonus += inherentSkill.getHealthBonus();
@@ -543,7 +543,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
         this.health = (baseHealth + baseBonus) * mult * (1 + this.haste / 100.0f);
 
-        this.currentHealth = this.health * ratio1;
+        this.currentHealth = this.health * healthRatio;
 
 
 
@@ -728,8 +728,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             initialTarget = attackTarget.GetComponent<Enemy>();
         }
 
-        int q = quantity;
-        List<Enemy> targetList = gamemanager.pickRandomEnemies(q, this.transform.position, shotRange, initialTarget, true);
+        List<Enemy> targetList = gamemanager.pickRandomEnemies(quantity, this.transform.position, shotRange, initialTarget, true);
 
         foreach(Enemy e in targetList)
         {
@@ -808,8 +807,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             regenMana(1);
         }
 
-        string[] runicsKind = this.runicKinds;
-        foreach (string k in runicsKind)
+        foreach (string k in this.runicKinds)
         {
             abstractKind kind = (abstractKind)playermanager.kindsList[k];
             if (kind != null)
@@ -904,8 +902,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             actualDamage = this.equipped1.appliedSkill.calculateDamageTaken(actualDamage);
         }
 
-        string[] runicsKind = this.runicKinds;
-        foreach (string k in runicsKind)
+        foreach (string k in this.runicKinds)
         {
             abstractKind kind = (abstractKind)playermanager.kindsList[k];
             if (kind != null)
@@ -921,8 +918,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
 
     public float calculateHealingTaken(float amount)
     {
-        float actualHeal = amount;
-        return actualHeal;
+        return amount;
     }
 
     public void takeDamage(float amount)
@@ -1306,8 +1302,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
             this.equipped1.appliedSkill.onTakeDown();
         }
 
-        string[] runicsKind = this.runicKinds;
-        foreach (string k in runicsKind)
+        foreach (string k in this.runicKinds)
         {
             abstractKind kind = (abstractKind)playermanager.kindsList[k];
             if (kind != null)
@@ -1323,8 +1318,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
     {
         gainXP(0.1f + 0.1f * Mathf.Log10(Mathf.Max(amount, 1)));
         playermanager.OnDamageDealt(amount);
-        string[] runicsKind = this.runicKinds;
-        foreach (string k in runicsKind)
+        foreach (string k in this.runicKinds)
         {
             abstractKind kind = (abstractKind)playermanager.kindsList[k];
             if (kind != null)
@@ -1337,8 +1331,7 @@ public class runic : placeableObject, creature, visible, System.IComparable<runi
     public void onDamageTaken(float amount)
     {
         gainXP(0.1f + 0.1f*Mathf.Log10(Mathf.Max(amount,1)));
-        string[] runicsKind = this.runicKinds;
-        foreach (string k in runicsKind)
+        foreach (string k in this.runicKinds)
         {
             abstractKind kind = (abstractKind)playermanager.kindsList[k];
             if (kind != null)

@@ -356,12 +356,12 @@ public class gameManager : MonoBehaviour
 
     public void getRandomSpoil(itemPanel ip, int spoilLevel = -1, bool canGiveSoul = true) //翻分数
     {
-        int canGenerateSoul = 0;
+        int firstSpoilIndex = 0;
         if (!canGiveSoul)
         {
-            canGenerateSoul = 1;
+            firstSpoilIndex = 1;
         }
-        int which = UnityEngine.Random.Range(canGenerateSoul, runicsAtlas.allSpoilsPool.Count - 5 + playerManager.miningAbility);//第几种道具
+        int which = UnityEngine.Random.Range(firstSpoilIndex, runicsAtlas.allSpoilsPool.Count - 5 + playerManager.miningAbility);//第几种道具
         spoilData toAcquire = runicsAtlas.allSpoilsPool[which];
         if (spoilLevel < 0)
         {
@@ -445,17 +445,17 @@ public class gameManager : MonoBehaviour
 
     public List<Enemy> pickRandomEnemies(int numbers, Vector3 originalRunicPos, float range, Enemy exclusion, bool canBeBoss = true)
     {
-        List<Enemy> list1 = new List<Enemy>();
+        List<Enemy> candidates = new List<Enemy>();
         //如果原始单位有exclusion就必须要搜索，或者自己的范围小于世界上最大的距离（999m）的时候也要搜索
         if (exclusion != null || range < 999)
         {
             for (int i = 0; i < this.enemiesList.Count; i++)
             {
-                Enemy e1 = (Enemy)this.enemiesList[i];
-                if (canBeBoss == false && e1.isBoss) continue;
-                if (utils.distanceFrom(e1.transform.position, originalRunicPos) < range && !(e1.Equals(exclusion)))
+                Enemy e = (Enemy)this.enemiesList[i];
+                if (canBeBoss == false && e.isBoss) continue;
+                if (utils.distanceFrom(e.transform.position, originalRunicPos) < range && !(e.Equals(exclusion)))
                 {
-                    list1.Add(e1);
+                    candidates.Add(e);
                 }
             }
         }
@@ -463,31 +463,31 @@ public class gameManager : MonoBehaviour
         {
             for (int i = 0; i < this.enemiesList.Count; i++)
             {
-                Enemy e1 = (Enemy)this.enemiesList[i];
-                if (canBeBoss == false && e1.isBoss) continue;
+                Enemy e = (Enemy)this.enemiesList[i];
+                if (canBeBoss == false && e.isBoss) continue;
                 //如果没有exclusion, 并且距离大于某个极大值的时候，不搜索任何场地上的enemy
-                list1.Add(e1);
+                candidates.Add(e);
             }
         }
 
-        if (list1.Count <= numbers)
+        if (candidates.Count <= numbers)
         {
-            return list1;
+            return candidates;
         }
         else
         {
-            List<Enemy> list2 = new List<Enemy>();
+            List<Enemy> picked = new List<Enemy>();
             int untilFilled = numbers;
-            int untilTotal = list1.Count;
+            int untilTotal = candidates.Count;
 
-            foreach (Enemy e1 in list1)
+            foreach (Enemy e in candidates)
             {
                 //当前格子数字重要性
-                float eigenValue = (float)untilFilled / (float)untilTotal;
+                float eigenValue = (float)untilFilled / untilTotal;
                 float randomValue = UnityEngine.Random.Range(0f, 1f);
                 if (randomValue < eigenValue)
                 {
-                    list2.Add(e1);
+                    picked.Add(e);
                     untilFilled -= 1;
                     untilTotal -= 1;
                 }
@@ -496,7 +496,7 @@ public class gameManager : MonoBehaviour
                     untilTotal--;
                 }
             }
-            return list2;
+            return picked;
         }
 
 

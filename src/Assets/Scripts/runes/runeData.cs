@@ -56,7 +56,7 @@ public class runeData : visible{
     }
 
     public GameObject getIcon(Vector3 targetPosition, Transform parent) {
-        GameObject buildIcon = gameManager.authorizeInstantiate(Resources.Load("UIResources/icon") as GameObject, targetPosition, Quaternion.identity, parent) as GameObject;
+        GameObject buildIcon = gameManager.authorizeInstantiate(Resources.Load("UIResources/icon") as GameObject, targetPosition, Quaternion.identity, parent);
         iconManager buildIconManager = buildIcon.GetComponent<iconManager>();
         buildIconManager.setIconInfo(this);
         return buildIcon;

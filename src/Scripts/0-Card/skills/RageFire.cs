@@ -20,10 +20,10 @@ public class RageFire : skill
     {
         List<power> res = new List<power>();
 
-        power newPower_0 = ScriptableObject.CreateInstance<burn>();
-        newPower_0.stacks = (int)(damageBonus[level-1]*Owner.attack*(1+ Owner.getSkillBoost()/250));
-        newPower_0.source = Owner;
-        res.Add(newPower_0);
+        power newPower = ScriptableObject.CreateInstance<burn>();
+        newPower.stacks = (int)(damageBonus[level-1]*Owner.attack*(1+ Owner.getSkillBoost()/250));
+        newPower.source = Owner;
+        res.Add(newPower);
         return res;
     }
 

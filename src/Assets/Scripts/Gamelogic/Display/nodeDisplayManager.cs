@@ -104,18 +104,18 @@ public class nodeDisplayManager : displayManager
             }
             if (n.unlocked())
             {
-                ((TextMeshProUGUI)(UpgradeButton.transform .Find("UpgradeText") .GetComponent<TextMeshProUGUI>())).text = "UPGRADE";
+                UpgradeButton.transform.Find("UpgradeText").GetComponent<TextMeshProUGUI>().text = "UPGRADE";
             }
             else
             {
-                ((TextMeshProUGUI)(UpgradeButton.transform .Find("UpgradeText") .GetComponent<TextMeshProUGUI>())).text = "LOCKED";
+                UpgradeButton.transform.Find("UpgradeText").GetComponent<TextMeshProUGUI>().text = "LOCKED";
             }
         }
         else
         {
 
             priceIndicator.SetActive(false); 
-            ((TextMeshProUGUI)(UpgradeButton.transform.Find("UpgradeText").GetComponent<TextMeshProUGUI>())).text =
+            UpgradeButton.transform.Find("UpgradeText").GetComponent<TextMeshProUGUI>().text =
             "MAX";
         }
         

@@ -989,8 +989,8 @@ public class playerManager : MonoBehaviour
         knapsackpanel.getItem(result);
     }
     public void getRandomEquipmentInBP(){
-        int allrunics = theAtlas.allEquipmentsLibrary.Count;
-        int randomNumber = Random.Range(0, allrunics);
+        int allequipments = theAtlas.allEquipmentsLibrary.Count;
+        int randomNumber = Random.Range(0, allequipments);
         equipmentData result = theAtlas.allEquipmentsLibrary[randomNumber];
         knapsackpanel.getItem(result);
     }
@@ -1130,8 +1130,8 @@ public class playerManager : MonoBehaviour
         {
             if (ht.ContainsKey(ownedAbility.abilityID))
             {
-                abstractAbility temp2 = (abstractAbility)ht[ownedAbility.abilityID];
-                ownedAbility.skillLevel = temp2.skillLevel;
+                abstractAbility kindAbility = (abstractAbility)ht[ownedAbility.abilityID];
+                ownedAbility.skillLevel = kindAbility.skillLevel;
                 ownedAbility.onGainedAbility();
             }
             else
