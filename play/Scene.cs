@@ -282,7 +282,7 @@ public static class Scene
         ae.iconImage = Sprite("iconImage", eq).gameObject;
         ae.objectImage = ae.iconImage;
         ae.equipmentSprite = Sprite("equipmentSprite", eq, z: -0.01f);
-        ae.hoveredFrame = TextDisplay("hoverFrame", MakeCanvas("Canvas").gameObject);
+        ae.hoveredFrame = TextDisplay("hoverFrame", MakeCanvas("Canvas"));
         ae.hoveredFrame.transform.parent.SetParent(eq.transform, false);
         var equipmentPrefab = Prefab(eq);
 

@@ -16,7 +16,7 @@ public class BattleTests : TestScene
     }
 
     [Fact]
-    public void J14_WavesAndCombat()
+    public void WavesAndCombat()
     {
         Do("click difficultyUp");
         Do("click startButton");
@@ -49,7 +49,7 @@ public class BattleTests : TestScene
     }
 
     [Fact]
-    public void J15_HunterFillsManaAndCastsRapidShot()
+    public void HunterFillsManaAndCastsRapidShot()
     {
         waves.baseHealth = 1000;
         waves.enemiesPerWave = 1;
@@ -62,7 +62,7 @@ public class BattleTests : TestScene
         {
             Do("wait 0.2");
             cast = Engine.sceneObjects.Select(g => g.GetComponent<bullet>())
-                .Any(b => b != null && g(b).activeInHierarchy && b.source == hunter && b.damage == hunter.attack * 4);
+                .Any(b => b != null && b.gameObject.activeInHierarchy && b.source == hunter && b.damage == hunter.attack * 4);
         }
         Assert.True(cast);
         Assert.True(hunter.currentMana < hunter.maxMana);
@@ -71,10 +71,9 @@ public class BattleTests : TestScene
         Assert.True(grunt.currentHealth <= 960);
         Assert.Contains("hp " + utils.floatToStr(grunt.currentHealth) + "/1000", Do("show"));
     }
-    static GameObject g(Component c) => c.gameObject;
 
     [Fact]
-    public void J16_TinkerMinesAtTheEndOfAWave()
+    public void TinkerMinesAtTheEndOfAWave()
     {
         Do("click startButton");
         baseGrid mine = gm.friendlyGrids.Cast<baseGrid>().First(x => x.mineType >= 0);
@@ -89,7 +88,7 @@ public class BattleTests : TestScene
     }
 
     [Fact]
-    public void J17_TwoMechRunicsActivateFlashingOrb()
+    public void TwoMechRunicsActivateFlashingOrb()
     {
         waves.baseHealth = 100000;
         Do("click startButton");
@@ -111,7 +110,7 @@ public class BattleTests : TestScene
     }
 
     [Fact]
-    public void J18_EnemyInfoPanelAndWaveHud()
+    public void EnemyInfoPanelAndWaveHud()
     {
         Do("click startButton");
         string screen = Do("key i");
@@ -132,7 +131,7 @@ public class BattleTests : TestScene
 
     // each stat takes its own multiplier
     [Fact]
-    public void J15_RunicStatsTakeTheirOwnMultipliers()
+    public void RunicStatsTakeTheirOwnMultipliers()
     {
         Do("click startButton");
         runic v = Owned("Vanguard");
@@ -145,7 +144,7 @@ public class BattleTests : TestScene
 
     // a healer's bullet with no attack modifier heals its target
     [Fact]
-    public void J15_HealBulletWithoutAttackModifierHeals()
+    public void HealBulletWithoutAttackModifierHeals()
     {
         Do("click startButton");
         Buy("Oracle", "-8.75", "-16");
@@ -158,7 +157,7 @@ public class BattleTests : TestScene
 
     // a runic whose skill prefab is missing is placed, fights and takes an item
     [Fact]
-    public void J15_RunicWithoutSkillPlacesFightsAndEquips()
+    public void RunicWithoutSkillPlacesFightsAndEquips()
     {
         Resources.Register("skillsPrefab/RapidShot", null);
         Do("click startButton");
@@ -172,7 +171,7 @@ public class BattleTests : TestScene
 
     // a power that runs out leaves no removal behind
     [Fact]
-    public void J15_ExpiredPowerIsRemovedOnce()
+    public void ExpiredPowerIsRemovedOnce()
     {
         Do("click startButton");
         runic hunter = Owned("Hunter");
@@ -184,7 +183,7 @@ public class BattleTests : TestScene
 
     // Shell: below half health a 2* Vanguard takes less than a 1* one
     [Fact]
-    public void J15_ShellReducesMoreAtHigherStars()
+    public void ShellReducesMoreAtHigherStars()
     {
         Do("click startButton");
         Buy("Vanguard", "-8.75", "-16");
@@ -197,7 +196,7 @@ public class BattleTests : TestScene
 
     // a runic whose skill has no text comes with the skill named by its ID
     [Fact]
-    public void J15_SkillWithoutTextKeepsItsIDAsName()
+    public void SkillWithoutTextKeepsItsIDAsName()
     {
         runicsAtlas.skillsTextAtlas.Remove("RapidShot");
         Do("click startButton");

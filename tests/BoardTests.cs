@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// the board in battle: shop, grids, dragging, crafting, equipment, workshop, XP, tooltips (jobs J3-J13, J28)
+// the board in battle: shop, grids, dragging, crafting, equipment, workshop, XP, tooltips
 public class BoardTests : TestScene
 {
     // seed 7 start: bench Hunter (-15.75,-16), Vanguard (-12.25,-16); shop Ranger x3 (-8.75|-5.25|-1.75, 13), cash 20
@@ -17,7 +17,7 @@ public class BoardTests : TestScene
     static uiManager ui => Find<uiManager>("gameManager");
 
     [Fact]
-    public void J3_BuyARunic()
+    public void BuyARunic()
     {
         var r = Offer(-8.75f);
         string o = Do("drag -8.75 13 -15.75 7");
@@ -41,7 +41,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J4_RefreshTheShop()
+    public void RefreshTheShop()
     {
         var before = gm.shopGrids.Cast<shopGrid>().Select(g => g.inSlotItem).ToList();
         string o = Do("key d");
@@ -61,7 +61,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J5_PlaceMoveSwapByDragging()
+    public void PlaceMoveSwapByDragging()
     {
         runic hunter = On(-15.75f, -16), vanguard = On(-12.25f, -16);
         string o = Do("drag -15.75 -16 -15.75 7");
@@ -96,7 +96,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J6_SelectAndInspectARunic()
+    public void SelectAndInspectARunic()
     {
         var hunter = On(-15.75f, -16);
         string o = Do("rclick -15.75 -16");
@@ -113,7 +113,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J7_SellARunic()
+    public void SellARunic()
     {
         var hunter = On(-15.75f, -16);
         string o = Do("drag -15.75 -16 15.75 13");
@@ -126,7 +126,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J8_StarUpMerge()
+    public void StarUpMerge()
     {
         runic a = Offer(-8.75f), b = Offer(-5.25f), c = Offer(-1.75f);
         Do("drag -8.75 13 -15.75 7");
@@ -153,7 +153,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J9_Craft()
+    public void Craft()
     {
         var hunter = On(-15.75f, -16);
         Do("drag -15.75 -16 -28 4.5");
@@ -180,7 +180,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J10_EquipEquipment()
+    public void EquipEquipment()
     {
         Do("drag -12.25 -16 -15.75 7");
         var vanguard = On(-15.75f, 7);
@@ -195,7 +195,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J11_BackpackPanel()
+    public void BackpackPanel()
     {
         var panel = ui.backpack.transform.Find("GameObject");
         float x = panel.localPosition.x;
@@ -209,7 +209,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J12_Workshop()
+    public void Workshop()
     {
         runic hunter = On(-15.75f, -16), vanguard = On(-12.25f, -16);
         float atk = hunter.attack, atk2 = vanguard.attack;
@@ -231,7 +231,7 @@ public class BoardTests : TestScene
 
     // a new game resets the items to level 0 plus the levels the tech tree's WS nodes grant
     [Fact]
-    public void J12_NewGameStartsWorkshopAtTechTreeLevel()
+    public void NewGameStartsWorkshopAtTechTreeLevel()
     {
         var items = gm.ingameworkshop.upgradeItems;
         Do("click upgradeAttack");
@@ -250,7 +250,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J13_BuyXP()
+    public void BuyXP()
     {
         string o = Do("key f");
         Assert.Equal(16, player.cash);
@@ -269,7 +269,7 @@ public class BoardTests : TestScene
     }
 
     [Fact]
-    public void J28_HoverTooltips()
+    public void HoverTooltips()
     {
         Do("drag -15.75 -16 -15.75 7");
         string o = Do("hover kindDisplayer/icon");

@@ -18,7 +18,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J1_ChooseDifficulty()
+    public void ChooseDifficulty()
     {
         Do("click difficultyUp");
         string s = Do("click difficultyUp");
@@ -30,7 +30,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J1_DifficultyStaysWithin0To5()
+    public void DifficultyStaysWithin0To5()
     {
         for (int i = 0; i < 3; i++) Do("click difficultyDown");
         Assert.Equal(0, gm.difficulty);
@@ -44,7 +44,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J2_StartAGame()
+    public void StartAGame()
     {
         string s = Do("click startButton");
         Assert.True(gameManager.inBattle);
@@ -62,7 +62,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J19_EndOfGameUncoverSpoilsBackToMenu()
+    public void EndOfGameUncoverSpoilsBackToMenu()
     {
         Do("click startButton");
         Find<battleFront>("battleFront").durability = 0;
@@ -86,7 +86,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J19_AHighScoreWithRunesUnlockedGivesARune()
+    public void AHighScoreWithRunesUnlockedGivesARune()
     {
         StartWithRune();
         Do("click startButton");
@@ -102,7 +102,7 @@ public class MenuTests : TestScene
     [InlineData(spoilKind.mine5, "mineText5")]
     [InlineData(spoilKind.soul, "soulText")]
     [InlineData(spoilKind.runeEnergy, "runeEnergyText")]
-    public void J19_SpoilKindGoesToItsResource(spoilKind kind, string text)
+    public void SpoilKindGoesToItsResource(spoilKind kind, string text)
     {
         player.receiveSpoilContent(new spoilData(kind, 10, Color.white));
         Assert.Equal(10, player.soul + player.mines.Sum() + player.runeEnergy);
@@ -111,7 +111,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J20_TechTreeUpgradeANode()
+    public void TechTreeUpgradeANode()
     {
         player.soul = 100;
         player.mines[0] = 80;
@@ -143,7 +143,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J21_RunePageEquipUpgradeShatter()
+    public void RunePageEquipUpgradeShatter()
     {
         StartWithRune();
         string s = Do("click runePageButton");
@@ -176,7 +176,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J22_MetaShopPanel()
+    public void MetaShopPanel()
     {
         string s = Do("click shopPanelButton");
         Assert.NotNull(GameObject.Find("shopUI"));
@@ -188,7 +188,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J23_SaveIsLoadedByANewScene()
+    public void SaveIsLoadedByANewScene()
     {
         StartWithRune();
         player.soul = 100;
@@ -210,7 +210,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J24_EscPausesTheBattle()
+    public void EscPausesTheBattle()
     {
         Do("click startButton");
         string s = Do("key escape");
@@ -227,7 +227,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J24_EscInTheMenuTogglesThePopUp()
+    public void EscInTheMenuTogglesThePopUp()
     {
         Assert.Contains("button popUpClose", Do("key escape"));
         Assert.Equal(1, Time.timeScale);
@@ -236,7 +236,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J25_InBattleShopPanel()
+    public void InBattleShopPanel()
     {
         Do("click startButton");
         Assert.Contains("panel theShop", Do("click theShopButton"));
@@ -247,7 +247,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J26_CameraArrowKeysPanClamped()
+    public void CameraArrowKeysPanClamped()
     {
         Do("hold right 2");
         Assert.Equal(3, Camera.main.transform.position.x, 2);
@@ -258,7 +258,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J26_CameraWheelZoomsClampedAndMiddleButtonPans()
+    public void CameraWheelZoomsClampedAndMiddleButtonPans()
     {
         Assert.Contains("camera (0,0) fov 58", Do("wheel 1"));
         Assert.Contains("fov 60", Do("wheel -1"));
@@ -271,7 +271,7 @@ public class MenuTests : TestScene
     }
 
     [Fact]
-    public void J27_Quit()
+    public void Quit()
     {
         Do("click quitButton");
         Assert.True(Application.quitRequested);
