@@ -68,7 +68,7 @@ public static class Scene
         if (resourcePath != null) Resources.Register(resourcePath, p);
         return p;
     }
-    // Scroll View/Viewport/Content under parent (the item's parent.parent.parent is the scroll view, orbScript.cs:41)
+    // Scroll View/Viewport/Content under parent (the item's parent.parent.parent is the scroll view in the DragGameCommand constructor)
     static GameObject ScrollView(GameObject parent)
     {
         var sv = Add<ScrollRect>("Scroll View", parent).gameObject;
@@ -388,7 +388,7 @@ public static class Scene
         mesh.parentTran = gridsRoot.transform;
         mesh.gridPre = Prefab(gridPre);
         mesh.shopGrid = Prefab(shop);
-        // gameManager.cs:240-244 casts [3] to craftingGrid and the clones of [4] to resultingGrid (createSpecial);
+        // gameManager.onGameStart casts [3] to craftingGrid and the clones of [4] to resultingGrid (createSpecial);
         // [0] (right of the shop row) is the sell grid, [1] shows the refresh price, [2] holds the F long-hold ring.
         // [5] (between the crafting and result rows) has no role in the code: a plain grid nothing can be dropped on.
         mesh.specialGrids = new[] { Prefab(sell), Prefab(refresh), Prefab(upgrade), Prefab(Grid<craftingGrid>("craftingGrid")),
@@ -564,7 +564,7 @@ public static class Scene
         ui.enemyInfoPanel = Panel("enemyInfoPanel", battle);
         Go("holder", ui.enemyInfoPanel);
         ui.runicDisplayer = RunicDisplay("runicDisplayer", battle, active: false).gameObject;
-        // backpack: KnapsackPanel.cs:27-44 child paths; its switch is bpSwitch
+        // backpack: the child paths KnapsackPanel.Start and CreateKnapsack find; its switch is bpSwitch
         var bpPanel = Panel("GameObject", bp.gameObject);
         var bpSwitch = Tog("Switch", Go("BG", bpPanel));
         Add<Image>("Arrow", Go("Background", bpSwitch.gameObject));
